@@ -18,6 +18,11 @@ namespace _evvaRen
         public static AboutWindow about;
 
         /// <summary>
+        /// 打开中的检测更新窗口，关闭时置空
+        /// </summary>
+        public static UpdateWindow update;
+
+        /// <summary>
         /// 新版本号，非空时显示新版本标记
         /// </summary>
         public static string NewVersion = "";

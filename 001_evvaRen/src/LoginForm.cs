@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
+using Newtonsoft.Json;
+using _evvaRen.Class;
 using _evvaRen.Models;
 using _evvaRen.Properties;
 
@@ -25,7 +28,23 @@ namespace _evvaRen
                 new MsgWindow(MsgType.warning, "请输入用户名！").ShowDialog();
                 return;
             }
-            new MsgWindow(MsgType.error, "无法连接服务器，请使用离线模式。").ShowDialog();
+            ServiceData data = new ServiceData();
+            data.command = "User/Login";
+            data.Params.Add("userName", TxtUser.Text.Trim());
+            data.Params.Add("password", TxtPwd.Text);
+            ServiceResult result = ServiceHelper.DoService(AppConfig.ServiceUrl, data);
+            if (result.Status != 200)
+            {
+                new MsgWindow(MsgType.error, result.ErrorMessage).ShowDialog();
+                return;
+            }
+            Dictionary<string, string> user = JsonConvert.DeserializeObject<Dictionary<string, string>>(result.JSON);
+            UserAuth.UserId = user["UserId"];
+            UserAuth.UserName = user["UserName"];
+            UserAuth.AuthCode = user["AuthCode"];
+            GlobalVariable.GlobalTicket = new ApiTicket { AuthCode = user["AuthCode"], DeptId = user["DeptId"] };
+            GlobalVariable.SetIsFactory();
+            OpenMain();
         }
 
         private void BtnOffline_Click(object sender, EventArgs e)

@@ -65,6 +65,14 @@ namespace _evvaRen
                     loginForm.Location = this.Location;
                     loginForm.Show();
                     break;
+                case "Update":
+                    UpdateHelper.CheckVersion();
+                    if (AppConfig.update == null)
+                    {
+                        AppConfig.update = new UpdateWindow();
+                        AppConfig.update.Show();
+                    }
+                    break;
                 case "AboutForm":
                     if (AppConfig.about == null)
                     {

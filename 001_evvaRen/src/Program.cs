@@ -17,6 +17,11 @@ namespace _evvaRen
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             LoadSetting();
+            if (AppConfig.Set.AutoCheckVision)
+            {
+                // 后台检测，服务不通时不拖慢启动；各窗口定时读取AppConfig.NewVersion
+                System.Threading.Tasks.Task.Run(() => UpdateHelper.CheckVersion());
+            }
             new LoginForm().Show();
             // The windows navigate by Close() then new X().Show(), so the loop is not bound to
             // one form: it ends only on Application.Exit (the hub's close button).
