@@ -10,15 +10,8 @@ using Comm;
 
 namespace Cabinet2
 {
-    public class ParseC2 : PlaneComm.ParseCAD
+    public partial class ParseC2 : PlaneComm.ParseCAD
     {
-        private XElement xe_out;    // 输出xml
-
-        private double tableHeight; // 台面/吊柜高度
-        private double tablePosZ;
-        private CWParam cw_param;
-        private double topHeight;
-        private double mid_height;
 
         /// <summary>
         /// 计算各柜子与序号牌重叠时

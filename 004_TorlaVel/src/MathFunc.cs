@@ -558,7 +558,7 @@ namespace TorlaVel
             return myres;
         }
         //按长宽高
-        public static IList<Point3d> GetMinMaxByWDH(double w, double d, double h,  double rx, double ry, double rz)
+        public static IList<Point3d> GetMinMaxByWDH(double w, double d, double h,  double rx, double ry, double rz = 0)
         {
             IList<Point3d> myres = new List<Point3d>();
             if (rx == 0 && ry == 0 && rz == 0 )

@@ -37,13 +37,13 @@ namespace SystemCabinet2
                 {
                     TorlaVel.CommOutput.AddTextC(xe, p.name, "", "三维家文字",
                                40, 0,
-                                TorlaVel.CommOutput.ToPoint3dStr(p.posX + p.width / 2, p.posZ + p.height / 2, 0), "", "", "", layer: "LV-2D");
+                                TorlaVel.CommOutput.ToPoint3dStr(p.posX + p.width / 2, p.posZ + p.height / 2, 0), "", "", "", Layer: "LV-2D");
                 }
                 else
                 {
                     TorlaVel.CommOutput.AddTextC(xe, p.name, "", "三维家文字",
                                 40, 0,
-                                 TorlaVel.CommOutput.ToPoint3dStr(p.posX + p.width / 2, p.posZ - 40, 0), "", "", "", layer: "LV-2D");
+                                 TorlaVel.CommOutput.ToPoint3dStr(p.posX + p.width / 2, p.posZ - 40, 0), "", "", "", Layer: "LV-2D");
                 }
             }
 
@@ -80,13 +80,13 @@ namespace SystemCabinet2
             {
                 pts = Comm.Maths.GetMaxMin(pts);
 
-                TorlaVel.CommOutput.AddFile(xe, dwg, TorlaVel.CommOutput.ToPoint3dStr(p.posX, p.posZ, 0), p.name + "-v", p.name, p.type, pts[1].X - pts[0].X, pts[1].Z - pts[0].Z, 0, layer: "LV-2D"
-                    , rotate: 1, rotateX: 0, rotateY: 0, rotateZ: 0);
+                TorlaVel.CommOutput.AddFile(xe, dwg, TorlaVel.CommOutput.ToPoint3dStr(p.posX, p.posZ, 0), p.name + "-v", p.name, p.type, pts[1].X - pts[0].X, pts[1].Z - pts[0].Z, 0, Layer: "LV-2D"
+                    , Index: 1, RotateX: 0, RotateY: 0, RotateZ: 0);
                 return;
             }
             if (p.parts.Count > 0 || p.ms.Count > 0)
             {
-                var xe2 = TorlaVel.CommOutput.AddBlock(xe, p.name, p.type, 0, TorlaVel.CommOutput.ToPoint3dStr(p.posX, p.posZ, 0), layer: "LV-2D");
+                var xe2 = TorlaVel.CommOutput.AddBlock(xe, p.name, p.type, 0, TorlaVel.CommOutput.ToPoint3dStr(p.posX, p.posZ, 0), Layer: "LV-2D");
                 if (p.type == "functor")
                 {
                     // When a functor has doors, only the doors are drawn and its other parts and
@@ -258,9 +258,9 @@ namespace SystemCabinet2
                     for (int i = 0; i < pts.Count; i++)
                         pts[i].Z = 0;
                 }
-                var xe2 = TorlaVel.CommOutput.AddBlock(xe, p.name, p.type, 0, TorlaVel.CommOutput.ToPoint3dStr(p.posX, p.posZ, 0), layer: "LV-2D");
+                var xe2 = TorlaVel.CommOutput.AddBlock(xe, p.name, p.type, 0, TorlaVel.CommOutput.ToPoint3dStr(p.posX, p.posZ, 0), Layer: "LV-2D");
                 TorlaVel.CommOutput.AddPolyline(xe2, TorlaVel.CommOutput.ToPoint3dListStr(pts),
-                            name: p.name, type: p.type, layer: "LV-2D", color: strColor);
+                            true, false, "", 0, TorlaVel.CommOutput.ToPoint3dStr(0, 0, 0), p.name, p.type, strColor, "LV-2D");
             }
         }
 

@@ -7,7 +7,6 @@ using System.IO;
 using System.Xml.Linq;
 namespace SystemCabinet2{
 	public partial class ParseS2V2:ParseCAD{
-		CWParam cw_param;
 		
 		/// <summary>
 		/// Draws one part of the front (XZ) view into xe as a block, then recurses into its child

@@ -11,11 +11,8 @@ using System.Collections.Generic;
 
 namespace SystemCabinet2
 {
-    public class ParseS2V2 : ParseCAD
+    public partial class ParseS2V2 : ParseCAD
     {
-        XElement xe_out;
-        CWParam cw_param;
-        IList<MaterialList> ms_list;
         void CreateBoardPlane(XElement xe_block, Part part, string strLineType = "")
         {
             string RgbStr = "";

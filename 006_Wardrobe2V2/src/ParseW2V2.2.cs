@@ -171,12 +171,12 @@ namespace Wardrobe2V2
                                 Entity e = p.parent;
                                 m = MathFunc.GetMinMaxByWDH(e.width, e.depth, e.height,
                                                     e.rotateX, e.rotateY, e.rotateZ);
-                                IList<Point2d> lst2d = new List<Point2d>();
-                                lst2d.Add(new Point2d(m[0].X, m[0].Z));
-                                lst2d.Add(new Point2d(m[1].X, m[0].Z));
-                                lst2d.Add(new Point2d(m[1].X, m[1].Z));
-                                lst2d.Add(new Point2d(m[0].X, m[1].Z));
-                                CommOutput.AddPolyline(xe, CommOutput.ToPoint2dListStr(lst2d), true, false, "", 0, CommOutput.ToPoint3dStr(0, 0, 0),
+                                IList<Point2d> lst2dP = new List<Point2d>();
+                                lst2dP.Add(new Point2d(m[0].X, m[0].Z));
+                                lst2dP.Add(new Point2d(m[1].X, m[0].Z));
+                                lst2dP.Add(new Point2d(m[1].X, m[1].Z));
+                                lst2dP.Add(new Point2d(m[0].X, m[1].Z));
+                                CommOutput.AddPolyline(xe, CommOutput.ToPoint2dListStr(lst2dP), true, false, "", 0, CommOutput.ToPoint3dStr(0, 0, 0),
                                                         e.name, e.type, strColor, "LV-2D", 50);
                                 continue;
                             }

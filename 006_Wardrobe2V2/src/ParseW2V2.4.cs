@@ -22,7 +22,7 @@ namespace Wardrobe2V2
             XElement xelementBlock0 = null;
             // XZ extents of the swing doors that cover this part; a child whose extent matches one
             // of them is treated as hidden and not drawn.
-            IList<TwoPoint> topList = new List<TwoPoint>();
+            List<TwoPoint> topList = new List<TwoPoint>();
 
             if (part.type == "frame" || part.type == "unit")
             {

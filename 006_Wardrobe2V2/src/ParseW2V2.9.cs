@@ -689,8 +689,8 @@ namespace Wardrobe2V2
                 CommOutput.AddTextC(xe_out, "门板结构图", "", "三维家文字", 180, 0, CommOutput.ToPoint3dStr((x2 + x1) / 2, y1 - 800, 0), "", "", "", "LV-2D");
             }
 
-            var boundBoxs = new List<Point2d>();
-            var boundBoxs1= new List<Point2d>();
+            IList<Point2d> boundBoxs = new List<Point2d>();
+            IList<Point2d> boundBoxs1= new List<Point2d>();
             pts2 = new List<Point2d>();
 
             //light墙进线

@@ -5,7 +5,6 @@ using PlaneComm;
 using TorlaVel;
 using CommModel;
 using Comm;
-using System.IO;
 
 namespace Wardrobe2V2
 {

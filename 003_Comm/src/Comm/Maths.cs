@@ -46,7 +46,7 @@ namespace Comm
             }
             return newlist;
         }
-        public static List<Point3d> GetProjection(IList<Point3d> list, string xaris)
+        public static List<Point3d> GetProjection(IList<Point3d> list, string xaris = "xy")
         {
             List<Point3d> ptlist = new List<Point3d>();
             // Matching is case-sensitive, and any other string yields an empty list. The plane's

@@ -1,0 +1,9 @@
+namespace PlaneComm.Offer
+{
+    /// <summary>
+    /// 报价命名空间。ParseW2V2.10.cs imports PlaneComm.Offer but uses no type from it.
+    /// </summary>
+    public static class OfferInfo
+    {
+    }
+}
