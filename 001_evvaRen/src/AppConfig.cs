@@ -28,5 +28,15 @@ namespace _evvaRen
         public static string NewVersion = "";
 
         public static string ServiceUrl = ConfigurationManager.AppSettings["ServiceUrl"] ?? "";
+
+        /// <summary>
+        /// 3dMax插件(scripts.zip)下载地址
+        /// </summary>
+        public static string MaxPlug_Path = ConfigurationManager.AppSettings["MaxPlug_Path"] ?? "";
+
+        /// <summary>
+        /// AutoCAD 2014插件(paveplugs.zip)下载地址
+        /// </summary>
+        public static string PavePlug_Path = ConfigurationManager.AppSettings["PavePlug_Path"] ?? "";
     }
 }

@@ -73,6 +73,10 @@ namespace _evvaRen
                         AppConfig.update.Show();
                     }
                     break;
+                case "Setting":
+                    base.Close();
+                    new SettingForm().Show();
+                    break;
                 case "AboutForm":
                     if (AppConfig.about == null)
                     {

@@ -28,7 +28,7 @@ namespace _evvaRen
         {
             foreach (Form f in Application.OpenForms)
             {
-                if (!(f is MsgWindow) && f.IsHandleCreated && !f.IsDisposed)
+                if (!(f is MsgWindow) && f.Visible && f.IsHandleCreated && !f.IsDisposed)
                     return f;
             }
             return null;

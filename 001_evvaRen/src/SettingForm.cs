@@ -480,7 +480,7 @@ namespace _evvaRen
                 if (FileDialogCad2014.ShowDialog() == DialogResult.OK)
                 {
                     cadPath = FileDialogCad2014.FileName;
-                    int destLength = cadPath.LastIndexOf(@"\");
+                    int destLength = cadPath.LastIndexOf(Path.DirectorySeparatorChar);
                     if (destLength > 0)
                     {
                         cadPath = cadPath.Substring(0, destLength);

@@ -17,6 +17,7 @@ namespace _evvaRen
             // input.
             if ((!char.IsNumber(e.KeyChar)) && e.KeyChar != (char)8 && (e.KeyChar != 13))
             {
+                e.Handled = true;
                 // With no typed characters yet there is nothing to clear, so no error window is
                 // shown.
                 if ((sender as DuiTextBox).Controls.Count == 0)
