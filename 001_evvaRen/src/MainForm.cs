@@ -88,6 +88,14 @@ namespace _evvaRen
             }
         }
 
+        private void BtnCad_Click(object sender, EventArgs e)
+        {
+            base.Close();
+            CadForm form = new CadForm();
+            form.Location = this.Location;
+            form.Show();
+        }
+
         private void Lbl_MouseLeave(object sender, EventArgs e)
         {
             ((LayeredSkin.DirectUI.DuiLabel)sender).BackColor = Color.White;
@@ -150,6 +158,7 @@ namespace _evvaRen
         private LayeredSkin.Controls.LayeredButton BtnClose;
         private LayeredSkin.Controls.LayeredButton BtnMini;
         private LayeredSkin.Controls.LayeredLabel layeredLabel1;
+        private LayeredSkin.Controls.LayeredButton BtnCad;
         private LayeredSkin.Controls.LayeredListBox MenuItem;
 
         private void InitializeComponent()
@@ -159,6 +168,7 @@ namespace _evvaRen
             this.BtnClose = new LayeredSkin.Controls.LayeredButton();
             this.BtnMini = new LayeredSkin.Controls.LayeredButton();
             this.layeredLabel1 = new LayeredSkin.Controls.LayeredLabel();
+            this.BtnCad = new LayeredSkin.Controls.LayeredButton();
             this.MenuItem = new LayeredSkin.Controls.LayeredListBox();
             this.TitlePanel.SuspendLayout();
             this.SuspendLayout();
@@ -224,6 +234,19 @@ namespace _evvaRen
             this.layeredLabel1.Size = new System.Drawing.Size(200, 22);
             this.layeredLabel1.Text = "辅助工具";
             // 
+            // BtnCad
+            // 
+            this.BtnCad.BaseColor = System.Drawing.ColorTranslator.FromHtml("#1890ff");
+            this.BtnCad.Font = new System.Drawing.Font("Microsoft YaHei", 9F);
+            this.BtnCad.ForeColor = System.Drawing.Color.White;
+            this.BtnCad.IsPureColor = true;
+            this.BtnCad.Location = new System.Drawing.Point(31, 128);
+            this.BtnCad.Name = "BtnCad";
+            this.BtnCad.ShowBorder = false;
+            this.BtnCad.Size = new System.Drawing.Size(120, 32);
+            this.BtnCad.Text = "AutoCad 本地服务";
+            this.BtnCad.Click += new System.EventHandler(this.BtnCad_Click);
+            // 
             // RemindListBox
             // 
             RemindListBox.BackColor = System.Drawing.Color.White;
@@ -263,6 +286,7 @@ namespace _evvaRen
             this.BackgroundImage = Resources.bg_720_480;
             this.ClientSize = new System.Drawing.Size(734, 494);
             this.Controls.Add(this.MenuItem);
+            this.Controls.Add(this.BtnCad);
             this.Controls.Add(RemindListBox);
             this.Controls.Add(this.layeredLabel1);
             this.Controls.Add(this.TitlePanel);
