@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Configuration;
 
 namespace _evvaRen
@@ -38,5 +40,57 @@ namespace _evvaRen
         /// AutoCAD 2014插件(paveplugs.zip)下载地址
         /// </summary>
         public static string PavePlug_Path = ConfigurationManager.AppSettings["PavePlug_Path"] ?? "";
+
+        /// <summary>
+        /// 业务接口（上传次数）地址
+        /// </summary>
+        public static string BusinessServiceUrl = ConfigurationManager.AppSettings["BusinessServiceUrl"] ?? "http://127.0.0.1:8600/";
+
+        /// <summary>
+        /// FTP服务器（host:port），依次尝试
+        /// </summary>
+        public static List<string> FTPServers = List("FTPServers", "127.0.0.1:2121");
+
+        public static string FtpUser = ConfigurationManager.AppSettings["FtpUser"] ?? "upload";
+
+        public static string FtpPwd = ConfigurationManager.AppSettings["FtpPwd"] ?? "upload123";
+
+        /// <summary>
+        /// 允许上传的文件扩展名（小写，带点）
+        /// </summary>
+        public static List<string> ContainExtensionNmae = List("ContainExtensionNmae", ".3ar,.a3d,.3vj,.svj,.size,.jpg,.png,.bmp,.xml,.xls,.xlsx");
+
+        /// <summary>
+        /// 模型文件名中不允许的符号
+        /// </summary>
+        public static List<string> operationalCharacter = List("operationalCharacter", "&,@,#,｜,/");
+
+        /// <summary>
+        /// 商家端表格必须有的列
+        /// </summary>
+        public static List<string> ShopRequiredColumns = List("ShopRequiredColumns", "文件夹名称,素材名称,素材类别,放置规则,长,宽");
+
+        /// <summary>
+        /// 图片压缩质量（百分比）
+        /// </summary>
+        public static long quality = long.Parse(ConfigurationManager.AppSettings["quality"] ?? "90");
+
+        /// <summary>
+        /// 主图文件夹名
+        /// </summary>
+        public static string MainImgDirName = ConfigurationManager.AppSettings["MainImgDirName"] ?? "主图";
+
+        /// <summary>
+        /// 上传模型前整理目录结构
+        /// </summary>
+        public static bool ResetDirectoryStruct = bool.Parse(ConfigurationManager.AppSettings["ResetDirectoryStruct"] ?? "false");
+
+        /// <summary>
+        /// 逗号分隔的设置项
+        /// </summary>
+        private static List<string> List(string key, string defaultValue)
+        {
+            return new List<string>((ConfigurationManager.AppSettings[key] ?? defaultValue).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+        }
     }
 }

@@ -96,6 +96,14 @@ namespace _evvaRen
             form.Show();
         }
 
+        private void BtnUpload_Click(object sender, EventArgs e)
+        {
+            base.Close();
+            UploadWindow form = new UploadWindow();
+            form.Location = this.Location;
+            form.Show();
+        }
+
         private void Lbl_MouseLeave(object sender, EventArgs e)
         {
             ((LayeredSkin.DirectUI.DuiLabel)sender).BackColor = Color.White;
@@ -159,6 +167,7 @@ namespace _evvaRen
         private LayeredSkin.Controls.LayeredButton BtnMini;
         private LayeredSkin.Controls.LayeredLabel layeredLabel1;
         private LayeredSkin.Controls.LayeredButton BtnCad;
+        private LayeredSkin.Controls.LayeredButton BtnUpload;
         private LayeredSkin.Controls.LayeredListBox MenuItem;
 
         private void InitializeComponent()
@@ -169,6 +178,7 @@ namespace _evvaRen
             this.BtnMini = new LayeredSkin.Controls.LayeredButton();
             this.layeredLabel1 = new LayeredSkin.Controls.LayeredLabel();
             this.BtnCad = new LayeredSkin.Controls.LayeredButton();
+            this.BtnUpload = new LayeredSkin.Controls.LayeredButton();
             this.MenuItem = new LayeredSkin.Controls.LayeredListBox();
             this.TitlePanel.SuspendLayout();
             this.SuspendLayout();
@@ -247,6 +257,19 @@ namespace _evvaRen
             this.BtnCad.Text = "AutoCad 本地服务";
             this.BtnCad.Click += new System.EventHandler(this.BtnCad_Click);
             // 
+            // BtnUpload
+            // 
+            this.BtnUpload.BaseColor = System.Drawing.ColorTranslator.FromHtml("#1890ff");
+            this.BtnUpload.Font = new System.Drawing.Font("Microsoft YaHei", 9F);
+            this.BtnUpload.ForeColor = System.Drawing.Color.White;
+            this.BtnUpload.IsPureColor = true;
+            this.BtnUpload.Location = new System.Drawing.Point(181, 128);
+            this.BtnUpload.Name = "BtnUpload";
+            this.BtnUpload.ShowBorder = false;
+            this.BtnUpload.Size = new System.Drawing.Size(120, 32);
+            this.BtnUpload.Text = "模型贴图上传";
+            this.BtnUpload.Click += new System.EventHandler(this.BtnUpload_Click);
+            // 
             // RemindListBox
             // 
             RemindListBox.BackColor = System.Drawing.Color.White;
@@ -287,6 +310,7 @@ namespace _evvaRen
             this.ClientSize = new System.Drawing.Size(734, 494);
             this.Controls.Add(this.MenuItem);
             this.Controls.Add(this.BtnCad);
+            this.Controls.Add(this.BtnUpload);
             this.Controls.Add(RemindListBox);
             this.Controls.Add(this.layeredLabel1);
             this.Controls.Add(this.TitlePanel);

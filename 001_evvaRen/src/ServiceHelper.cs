@@ -33,5 +33,27 @@ namespace _evvaRen
                 return new ServiceResult { Status = 500, ErrorMessage = msg };
             }
         }
+
+        /// <summary>
+        /// 调用业务接口：POST url+command?参数，正文为参数的JSON；接口报错或连接失败时把原因交给log
+        /// </summary>
+        public static BusinessResult<T> BusinessService<T>(string url, ServiceData data, Action<string> log)
+        {
+            try
+            {
+                string body = data.GetBusinessParams();
+                string reply = NetRequest.Post(url.TrimEnd('/') + "/" + data.command.TrimStart('/'), body, "application/json");
+                BusinessResult<T> result = JsonConvert.DeserializeObject<BusinessResult<T>>(reply);
+                if (!result.success && result.error != null && log != null)
+                    log(result.error.message);
+                return result;
+            }
+            catch (Exception ex)
+            {
+                if (log != null)
+                    log("服务器连接失败：" + ex.Message);
+                return new BusinessResult<T>();
+            }
+        }
     }
 }

@@ -4,7 +4,7 @@ using ICSharpCode.SharpZipLib.Zip;
 namespace _evvaRen
 {
     /// <summary>
-    /// zip解压（插件安装）
+    /// zip压缩/解压（插件安装、上传打包）
     /// </summary>
     public class ZipHelper
     {
@@ -20,6 +20,16 @@ namespace _evvaRen
                 return false;
             new FastZip().ExtractZip(zipFile, targetDir, FastZip.Overwrite.Always, null, null, null, true);
             return true;
+        }
+
+        /// <summary>
+        /// 把目录的内容（含子目录，不含目录本身）压缩为zip，文件名用UTF-8
+        /// </summary>
+        /// <param name="sourceDir">要压缩的目录</param>
+        /// <param name="zipFile">zip文件（已有则覆盖）</param>
+        public void CompressionZip(string sourceDir, string zipFile)
+        {
+            new FastZip { UseUnicode = true }.CreateZip(zipFile, sourceDir, true, null);
         }
     }
 }
