@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
@@ -129,43 +128,21 @@ namespace evvaRen.Tests
         [Fact]
         public void CommMaterialAsksTheServiceForIdsTheDocumentLacks()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string url = "http://127.0.0.1:" + port + "/";
-            HttpListener http = new HttpListener();
-            http.Prefixes.Add(url);
-            http.Start();
+            string url;
             string command = null;
             JObject param = null;
-            Thread server = new Thread(() =>
+            HttpListener http = TestSupport.Serve(request =>
             {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext ctx = http.GetContext();
-                        Dictionary<string, string> form = new StreamReader(ctx.Request.InputStream).ReadToEnd().Split('&')
-                            .Select(kv => kv.Split('=')).ToDictionary(kv => kv[0], kv => Uri.UnescapeDataString(kv[1].Replace('+', ' ')));
-                        command = form["command"];
-                        param = JObject.Parse(form["params"]);
-                        string json = JsonConvert.SerializeObject(param["ids"].Select(id => new { Id = (string)id, Name = "服务材料" + id, Path = "0,0|10,0" }));
-                        object reply = (string)param["authCode"] == "A1"
-                            ? new { Status = 200, JSON = json, InfoMessage = "", ErrorMessage = "" }
-                            : new { Status = 500, JSON = "", InfoMessage = "", ErrorMessage = "auth" };
-                        byte[] b = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
-                        ctx.Response.OutputStream.Write(b, 0, b.Length);
-                        ctx.Response.Close();
-                    }
-                }
-                catch (Exception)
-                {
-                    // listener stopped
-                }
-            });
-            server.IsBackground = true;
-            server.Start();
+                Dictionary<string, string> form = new StreamReader(request.InputStream).ReadToEnd().Split('&')
+                    .Select(kv => kv.Split('=')).ToDictionary(kv => kv[0], kv => Uri.UnescapeDataString(kv[1].Replace('+', ' ')));
+                command = form["command"];
+                param = JObject.Parse(form["params"]);
+                string json = JsonConvert.SerializeObject(param["ids"].Select(id => new { Id = (string)id, Name = "服务材料" + id, Path = "0,0|10,0" }));
+                object reply = (string)param["authCode"] == "A1"
+                    ? new { Status = 200, JSON = json, InfoMessage = "", ErrorMessage = "" }
+                    : new { Status = 500, JSON = "", InfoMessage = "", ErrorMessage = "auth" };
+                return Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
+            }, out url);
             try
             {
                 CommMaterial.SetMaterialList(XElement.Parse(Layout), url, "A1");

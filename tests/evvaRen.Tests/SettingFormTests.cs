@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using _evvaRen;
@@ -131,7 +130,8 @@ namespace evvaRen.Tests
             string zip = Path.Combine(NewFolder(), "pave.zip");
             new FastZip().CreateZip(zip, src, true, null);
             string url;
-            HttpListener http = Serve(File.ReadAllBytes(zip), out url);
+            byte[] archive = File.ReadAllBytes(zip);
+            HttpListener http = TestSupport.Serve(r => archive, out url);
             try
             {
                 OnSta(() =>
@@ -264,9 +264,7 @@ namespace evvaRen.Tests
         /// <summary>A left click at p, as the mouse sends it to the control</summary>
         private static void Click(Control host, Point p)
         {
-            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
-            TestSupport.Raise(host, "OnMouseDown", e);
-            TestSupport.Raise(host, "OnMouseUp", e);
+            ProgramTests.ClickAt(host, p.X, p.Y);
             TestSupport.Raise(host, "OnClick", EventArgs.Empty);
             Application.DoEvents();
         }
@@ -302,35 +300,5 @@ namespace evvaRen.Tests
             throw new ArgumentException("not in the list", "target");
         }
 
-        /// <summary>Serves data at any path of a free local port</summary>
-        private static HttpListener Serve(byte[] data, out string url)
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            HttpListener http = new HttpListener();
-            url = "http://127.0.0.1:" + port + "/";
-            http.Prefixes.Add(url);
-            http.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext c = http.GetContext();
-                        c.Response.ContentType = "application/zip";
-                        c.Response.OutputStream.Write(data, 0, data.Length);
-                        c.Response.Close();
-                    }
-                }
-                catch (Exception)
-                {
-                    // stopped
-                }
-            }) { IsBackground = true }.Start();
-            return http;
-        }
     }
 }
