@@ -328,7 +328,7 @@ namespace _evvaRen
         private bool ChoosedCADPath()
         {
             oFileDialog = new OpenFileDialog();
-            oFileDialog.Filter = "EXE程序(*.exe)|";
+            oFileDialog.Filter = "EXE程序(*.exe)|*.exe";
             oFileDialog.Title = "选择CAD2012主程序";
             if (oFileDialog.ShowDialog() == DialogResult.OK)
             {
@@ -678,6 +678,7 @@ namespace _evvaRen
                     {
                         return;
                     }
+                    LastDwgFile = "";
 
                     if (pc != null)
                     {
@@ -705,7 +706,8 @@ namespace _evvaRen
                     // The first CabinetCADInfo job for a template pair asks CAD for the real
                     // drawing sizes and returns. ReturnDwgXY finishes that job when message code 3
                     // arrives, using m_iIndex 1. Later jobs with the same pair reuse the cached
-                    // DwgSize directly.
+                    // DwgSize directly; a CabinetLayout job writes its fixed pair into DwgSize and clears
+                    // LastDwgFile, so the next CabinetCADInfo job asks CAD again.
                     if (LastDwgFile != size2 + "|" + size1)
                     {
                         m_iIndex = 1;

@@ -28,16 +28,18 @@ namespace evvaRen.Tests
             Process.Start(psi).WaitForExit();
         }
 
-        [Fact]
-        public void QueuedWardrobeJobIsDrawnByTheCadStandIn()
+        /// <summary>Logs in as shop, opens the CAD window, starts the CAD stand-in and queues the jobs in order;
+        /// gives the drawings the stand-in saved, oldest first, once there is one a job.</summary>
+        private List<string> RunJobs(out string log, params string[] jobs)
         {
             string cadDir = Path.Combine(TestSupport.Root, "stubs", "cad", "bin", "Debug", "net48");
             string drawings = Path.Combine(cadDir, "drawings");
             Directory.CreateDirectory(drawings);
             HashSet<string> before = new HashSet<string>(Directory.GetFiles(drawings));
-            string job = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "wardrobe.xml");
+            string url = AppConfig.ServiceUrl;
             AppConfig.ServiceUrl = server.Url("service.axd");
-            string saved = null, log = null;
+            List<string> saved = new List<string>();
+            string text = null;
             Process cad = null;
             try
             {
@@ -54,29 +56,57 @@ namespace evvaRen.Tests
                     psi.UseShellExecute = false;
                     psi.WorkingDirectory = cadDir;
                     cad = Process.Start(psi);
-                    Queue("shop", job);
-                    // The window's messages (CAD's WM_MY_MSG codes) are handled while waiting for the drawing.
-                    for (DateTime end = DateTime.Now.AddSeconds(60); saved == null && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                    foreach (string job in jobs)
+                        Queue("shop", job);
+                    // The window's messages (CAD's WM_MY_MSG codes) are handled while waiting for the drawings.
+                    for (DateTime end = DateTime.Now.AddSeconds(60); saved.Count < jobs.Length && DateTime.Now < end; System.Threading.Thread.Sleep(50))
                     {
                         Application.DoEvents();
-                        saved = Directory.GetFiles(drawings).FirstOrDefault(f => !before.Contains(f));
+                        saved = Directory.GetFiles(drawings).Where(f => !before.Contains(f)).OrderBy(f => f).ToList();
                     }
-                    log = TestSupport.Field<LayeredTextBox>(form, "ListMsg").Text;
+                    text = TestSupport.Field<LayeredTextBox>(form, "ListMsg").Text;
                     ProgramTests.CloseAll();
                 });
             }
             finally
             {
+                AppConfig.ServiceUrl = url;
                 if (cad != null && !cad.HasExited)
                     cad.Kill();
             }
+            log = text;
+            System.Threading.Thread.Sleep(500);
+            return saved;
+        }
+
+        private static string Data(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
+        }
+
+        [Fact]
+        public void QueuedWardrobeJobIsDrawnByTheCadStandIn()
+        {
+            string log;
+            List<string> saved = RunJobs(out log, Data("wardrobe.xml"));
             Assert.Contains("AutoCAD已启动。", log);
             Assert.Contains("接受任务：", log);
-            Assert.NotNull(saved);
-            System.Threading.Thread.Sleep(500);
-            string expected = new Wardrobe2V2.ParseW2V2().ParseToCAD(File.ReadAllText(job), AppConfig.ServiceUrl, UserAuth.AuthCode, "7298,5139|988,4901");
+            Assert.Single(saved);
+            string expected = new Wardrobe2V2.ParseW2V2().ParseToCAD(File.ReadAllText(Data("wardrobe.xml")), server.Url("service.axd"), UserAuth.AuthCode, "7298,5139|988,4901");
             Assert.StartsWith("<CADOutput>", expected);
-            Assert.Equal(expected, File.ReadAllText(saved));
+            Assert.Equal(expected, File.ReadAllText(saved[0]));
+        }
+
+        [Fact]
+        public void CabinetCadInfoJobAfterALayoutJobIsDrawnInTheMeasuredSize()
+        {
+            string log;
+            List<string> saved = RunJobs(out log, Data("cabinetcadinfo.xml"), Data("systemcabinet.xml"), Data("cabinetcadinfo.xml"));
+            Assert.Equal(3, saved.Count);
+            // The CAD stand-in measures the templates as its config says (cframe, ctemplate).
+            string measured = new Cabinet1.ParseC1().ParseToCAD(File.ReadAllText(Data("cabinetcadinfo.xml")), "8310,5700|8310,716");
+            Assert.Equal(measured, File.ReadAllText(saved[0]));
+            Assert.Equal(measured, File.ReadAllText(saved[2]));
         }
     }
 }
