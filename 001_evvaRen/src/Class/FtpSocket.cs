@@ -72,8 +72,11 @@ namespace _evvaRen.Class
                         success(successArg);
                     return;
                 }
-                catch (Exception ex) when ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) == 0)
+                catch (Exception ex)
                 {
+                    // 停止按钮中止了上传线程（Mono下中止会以IOException到达阻塞中的发送）：不登记，不再尝试
+                    if ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0)
+                        return;
                     Log("服务器" + server + "上传失败：" + ex.Message);
                 }
             }
