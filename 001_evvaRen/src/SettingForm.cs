@@ -673,6 +673,8 @@ namespace _evvaRen
         /// <param name="e"></param>
         private void Update_MouseClick(object sender, DuiMouseEventArgs e)
         {
+            DownLoad_MouseClick(sender, e);
+            DownLoadCadPlugin_MouseClick(sender, e);
         }
 
         /// <summary>

@@ -140,18 +140,13 @@ namespace evvaRen.Tests
                     LayeredListBox nav = TestSupport.Field<LayeredListBox>(form, "layeredListBox1");
                     Click(nav, Center(nav, nav.Items[3]));
                     LayeredListBox plug = TestSupport.Field<LayeredListBox>(form, "lbPlug");
-                    // 3ds Max: the registry has no 3ds Max under Mono
-                    Click(plug, Center(plug, plug.Items[1]));
-                    Pump(() => messages != "");
-                    Assert.Equal("检测到[3dMax]程序尚未安装,请先安装后再下载.;", messages);
-                    Pump(() => plug.Items[1].Visible);
-                    // AutoCAD 2014: its folder is chosen through acad.exe, then download, unzip, acad.lsp
-                    messages = "";
+                    // 更新插件 runs both download items: the registry has no 3ds Max under Mono; AutoCAD 2014's
+                    // folder is chosen through acad.exe, then download, unzip, acad.lsp
                     AppConfig.PavePlug_Path = url + "plugins/pave.zip";
                     filePath = Path.Combine(cadDir, "acad.exe");
-                    Click(plug, Center(plug, plug.Items[6]));
-                    Pump(() => messages != "" && plug.Items[6].Visible && !MainForm.DownLoading);
-                    Assert.Equal("安装成功.;", messages);
+                    Click(plug, Center(plug, plug.Items[4]));
+                    Pump(() => messages.Contains("安装成功.;") && plug.Items[1].Visible && plug.Items[6].Visible && !MainForm.DownLoading);
+                    Assert.Contains("检测到[3dMax]程序尚未安装,请先安装后再下载.;", messages);
                     form.Close();
                 });
             }
@@ -217,7 +212,8 @@ namespace evvaRen.Tests
 
         private void Answer(object sender, EventArgs e)
         {
-            foreach (Form f in Application.OpenForms)
+            // a message over the file dialog is answered first, as the dialog waits for it
+            foreach (Form f in System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.OfType<Form>(Application.OpenForms), f => !(f is MsgWindow)))
             {
                 if (!f.Visible || f.InvokeRequired)
                     continue;
