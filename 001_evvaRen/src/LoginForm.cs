@@ -23,11 +23,6 @@ namespace _evvaRen
 
         private void BtnLogin_Click(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(TxtUser.Text.Trim()))
-            {
-                new MsgWindow(MsgType.warning, "请输入用户名！").ShowDialog();
-                return;
-            }
             ServiceData data = new ServiceData();
             data.command = "User/Login";
             data.Params.Add("userName", TxtUser.Text.Trim());

@@ -65,7 +65,7 @@ namespace evvaRen.Tests
                         saved = Directory.GetFiles(drawings).Where(f => !before.Contains(f)).OrderBy(f => f).ToList();
                     }
                     text = TestSupport.Field<LayeredTextBox>(form, "ListMsg").Text;
-                    ProgramTests.CloseAll();
+                    TestSupport.CloseAll();
                 });
             }
             finally

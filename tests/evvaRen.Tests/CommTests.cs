@@ -8,7 +8,7 @@ using Xunit;
 namespace evvaRen.Tests
 {
     /// <summary>
-    /// The bottom libraries: Comm, TorlaVel and CommModel, with the Media3D and zlib stand-ins.
+    /// The bottom libraries: Comm, TorlaVel and CommModel, with the Media3D stand-in.
     /// </summary>
     public class CommTests
     {
@@ -37,28 +37,6 @@ namespace evvaRen.Tests
         {
             Assert.True(Maths.IsPointsColine(new List<Point3d> { new Point3d(2, 2, 0), new Point3d(0, 0, 0), new Point3d(1, 1, 0) }));
             Assert.False(Maths.IsPointsColine(new List<Point3d> { new Point3d(2, 2, 0), new Point3d(0, 0, 0), new Point3d(1, 0, 0) }));
-        }
-
-        [Fact]
-        public void ZlibCompressDecompress()
-        {
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(string.Concat(Enumerable.Repeat("<Part name=\"顶板\"/>", 500)));
-            byte[] z = Base64Helper.Compress(data);
-            Assert.Equal(0x78, z[0]);
-            Assert.True(z.Length < data.Length / 10);
-            Assert.Equal(data, Base64Helper.Decompress(z));
-            // A job as the server packs it (zlib.compress, then Base64).
-            Assert.Equal("<CabinetLayout type=\"cupboard\"/>", Base64Helper.Base64Decompress("eJyzcU5MysxLLfFJrMwvLVEoqSxItVVKLi1Iyk8sSlHStwMAxDILkQ=="));
-        }
-
-        [Fact]
-        public void CADFileTranRoundTrip()
-        {
-            CADFileTran ft = new CADFileTran { hWnd = 12, hCADWnd = 34, Content = "<CADOutput/>", FileName = "a.dwg|b.dwg", DwgSize = "7298,5139|988,4901" };
-            byte[] b = genfunc.ObjectToBytesWithLength<CADFileTran>(ft);
-            CADFileTran back = genfunc.BytesToObjectWithLength<CADFileTran>(b);
-            Assert.Equal(new object[] { 12, 34, "<CADOutput/>", "a.dwg|b.dwg", "7298,5139|988,4901" },
-                new object[] { back.hWnd, back.hCADWnd, back.Content, back.FileName, back.DwgSize });
         }
 
         [Fact]

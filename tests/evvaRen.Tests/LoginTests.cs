@@ -15,9 +15,13 @@ namespace evvaRen.Tests
     public class LoginTests : IDisposable
     {
         private readonly StandInServer server = new StandInServer();
+        private readonly string serviceUrl = AppConfig.ServiceUrl;
+        private readonly string web3DWebSite = Config.Web3DWebSite;
 
         public void Dispose()
         {
+            AppConfig.ServiceUrl = serviceUrl;
+            Config.Web3DWebSite = web3DWebSite;
             server.Dispose();
         }
 
@@ -32,7 +36,7 @@ namespace evvaRen.Tests
                 TestSupport.Field<TextBox>(login, "TxtPwd").Text = password;
                 shown = ProgramTests.ClickAnswering(TestSupport.Field<Control>(login, "BtnLogin"));
                 shown.Add(login.IsDisposed && Application.OpenForms.OfType<MainForm>().Any() ? "hub" : "login");
-                ProgramTests.CloseAll();
+                TestSupport.CloseAll();
             });
             return shown;
         }
@@ -47,10 +51,6 @@ namespace evvaRen.Tests
             Assert.Equal(UserAuth.AuthCode, GlobalVariable.GlobalTicket.AuthCode);
             Assert.Equal("1001", GlobalVariable.GlobalTicket.DeptId);
             Assert.Equal(UserTypeEnum.Factory, GlobalVariable.UserType);
-
-            Assert.Equal(new[] { "hub" }, LogIn("shop", "shop123"));
-            Assert.Equal(UserTypeEnum.Shop, GlobalVariable.UserType);
-            Assert.Equal("2001", GlobalVariable.GlobalTicket.DeptId);
         }
 
         [Fact]

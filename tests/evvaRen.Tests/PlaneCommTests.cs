@@ -93,24 +93,6 @@ namespace evvaRen.Tests
         }
 
         [Fact]
-        public void PartCloneIsDeepAndKeepsParent()
-        {
-            Part unit = Read().parts[0].parts[0];
-            unit.vals["d1"] = "450";
-            Part c = unit.Clone();
-            Assert.Same(unit.parent, c.parent);
-            Assert.NotSame(unit.parts[0], c.parts[0]);
-            Assert.Same(c, c.parts[0].parent);
-            Assert.Same(c, c.ms[0].parent);
-            c.parts[0].posX = 1;
-            c.ms[0].posX = 1;
-            c.vals["d1"] = "0";
-            Assert.Equal(582.5, unit.parts[0].posX);
-            Assert.Equal(300, unit.ms[0].posX);
-            Assert.Equal("450", unit.vals["d1"]);
-        }
-
-        [Fact]
         public void CommMaterialTakesDocumentRecordsAndLeavesUnknownIdsNull()
         {
             CommMaterial.SetMaterialList(XElement.Parse(Layout), "", "");

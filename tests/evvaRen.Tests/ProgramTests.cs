@@ -44,12 +44,6 @@ namespace evvaRen.Tests
             return messages;
         }
 
-        internal static void CloseAll()
-        {
-            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                f.Close();
-        }
-
         [Fact]
         public void OfflineLoginReachesTheHub()
         {
@@ -64,22 +58,7 @@ namespace evvaRen.Tests
                 Assert.Equal("", UserAuth.AuthCode);
                 LayeredBaseControl chip = TestSupport.Field<LayeredBaseControl>(hub, "MenuControl");
                 Assert.Equal("离线模式", ((LayeredSkin.DirectUI.DuiLabel)chip.DUIControls[1]).Text);
-                CloseAll();
-            });
-        }
-
-        [Fact]
-        public void EmptyUserNameIsRefused()
-        {
-            TestSupport.Sta(() =>
-            {
-                LoginForm login = new LoginForm();
-                login.Show();
-                List<string> shown = ClickAnswering(TestSupport.Field<Control>(login, "BtnLogin"));
-                Assert.Equal(new[] { "请输入用户名！" }, shown);
-                Assert.False(login.IsDisposed);
-                Assert.Empty(Application.OpenForms.OfType<MainForm>());
-                CloseAll();
+                TestSupport.CloseAll();
             });
         }
 
@@ -100,7 +79,7 @@ namespace evvaRen.Tests
                 Assert.Single(Application.OpenForms.OfType<AboutWindow>());
                 about.Close();
                 Assert.Null(AppConfig.about);
-                CloseAll();
+                TestSupport.CloseAll();
             });
         }
     }

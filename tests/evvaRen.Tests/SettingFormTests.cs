@@ -44,7 +44,7 @@ namespace evvaRen.Tests
         [Fact]
         public void SettingsWrittenOnClosingAreReadBackByANewWindow()
         {
-            string work = NewFolder();
+            string work = TestSupport.NewFolder(folders);
             string acad = Path.Combine(work, "acad.exe");
             File.WriteAllText(acad, "");
             OnSta(() =>
@@ -104,13 +104,15 @@ namespace evvaRen.Tests
                 Assert.Equal("12", box.Text);
                 Assert.Equal("", messages);
                 Type(cad, box, "x");
-                Pump(() => messages != "");
+                TestSupport.Pump(() => messages != "", 20);
                 Assert.Equal("输入内容必须为数字;", messages);
-                Assert.DoesNotContain("12", box.Text);
+                // the box is cleared and the refused key is not typed into it
+                Assert.Equal("", box.Text);
                 // Empty box: nothing to clear, no message
                 messages = "";
-                Type(cad, box, "\b\b\b\by");
+                Type(cad, box, "y");
                 Assert.Equal("", messages);
+                Assert.Equal("", box.Text);
                 // a number again, so that closing can save
                 Type(cad, box, "\b7");
                 form.Close();
@@ -120,14 +122,14 @@ namespace evvaRen.Tests
         [Fact]
         public void PluginDownloads()
         {
-            string cadDir = NewFolder();
+            string cadDir = TestSupport.NewFolder(folders);
             File.WriteAllText(Path.Combine(cadDir, "acad.exe"), "");
             File.WriteAllText(Path.Combine(cadDir, "acad.lsp"), "(princ)\r\n");
-            string src = NewFolder();
+            string src = TestSupport.NewFolder(folders);
             File.WriteAllText(Path.Combine(src, "RegionConvert.dll"), "dll");
             Directory.CreateDirectory(Path.Combine(src, "fas"));
             File.WriteAllText(Path.Combine(src, "fas", "20170728my.fas"), "fas");
-            string zip = Path.Combine(NewFolder(), "pave.zip");
+            string zip = Path.Combine(TestSupport.NewFolder(folders), "pave.zip");
             new FastZip().CreateZip(zip, src, true, null);
             string url;
             byte[] archive = File.ReadAllBytes(zip);
@@ -145,7 +147,7 @@ namespace evvaRen.Tests
                     AppConfig.PavePlug_Path = url + "plugins/pave.zip";
                     filePath = Path.Combine(cadDir, "acad.exe");
                     Click(plug, Center(plug, plug.Items[4]));
-                    Pump(() => messages.Contains("安装成功.;") && plug.Items[1].Visible && plug.Items[6].Visible && !MainForm.DownLoading);
+                    TestSupport.Pump(() => messages.Contains("安装成功.;") && plug.Items[1].Visible && plug.Items[6].Visible && !MainForm.DownLoading, 20);
                     Assert.Contains("检测到[3dMax]程序尚未安装,请先安装后再下载.;", messages);
                     form.Close();
                 });
@@ -159,14 +161,6 @@ namespace evvaRen.Tests
             Assert.False(File.Exists(Path.Combine(cadDir, "paveplugs.zip")));
             Assert.Equal("(princ)\r\n(defun S::STARTUP();\r\n(command \"_netload\" \"RegionConvert.dll\")\r\n)\r\n(load \"20170728my.fas\")\r\n(load \"20171012ipp.fas\")\r\n",
                 File.ReadAllText(Path.Combine(cadDir, "acad.lsp")));
-        }
-
-        private string NewFolder()
-        {
-            string d = Path.Combine(Path.GetTempPath(), "evvaRen-setting-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(d);
-            folders.Add(d);
-            return d;
         }
 
         /// <summary>
@@ -237,18 +231,6 @@ namespace evvaRen.Tests
                     TestSupport.Field<Button>(d, "openSaveButton").PerformClick();
                     return;
                 }
-            }
-        }
-
-        /// <summary>Runs the message loop until done() holds (at most 20 s)</summary>
-        private static void Pump(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!done())
-            {
-                Assert.True(DateTime.Now < end, "timed out");
-                Application.DoEvents();
-                Thread.Sleep(20);
             }
         }
 

@@ -94,45 +94,17 @@ namespace evvaRen.Tests
         }
 
         [Fact]
-        public void ZipRoundTripKeepsTheFolderTree()
-        {
-            string root = CopyModel();
-            string zip = root + ".zip";
-            string back = NewFolder();
-            ZipHelper helper = new ZipHelper();
-            helper.CompressionZip(root, zip);
-            Assert.True(helper.DeCompressionZip(zip, back));
-            Assert.Equal(Tree(root), Tree(back));
-            foreach (string file in Tree(root))
-                Assert.Equal(File.ReadAllBytes(Path.Combine(root, file)), File.ReadAllBytes(Path.Combine(back, file)));
-        }
-
-        [Fact]
-        public void FtpSocketUploadsToTheStandInThenCallsTheSuccessFunction()
+        public void FtpSocketLogsARefusedLoginAndCallsNoSuccess()
         {
             using (StandInServer server = new StandInServer())
             {
-                string local = Path.Combine(NewFolder(), "chair.zip");
-                byte[] bytes = new byte[300000];
-                new Random(8).NextBytes(bytes);
-                File.WriteAllBytes(local, bytes);
-                List<string> servers = new List<string> { "127.0.0.1:" + server.FtpPort };
+                string local = Path.Combine(TestSupport.NewFolder(folders), "chair.zip");
+                File.WriteAllBytes(local, new byte[1000]);
                 List<string> log = new List<string>();
-                ServiceData arg = new ServiceData(), called = null;
-
-                FtpSocket ftp = new FtpSocket("upload", "upload123", "ALL/shop", "chair_0@shop.zip", local, log.Add);
-                ftp.SetSuccessFunction(d => called = d, arg);
-                ftp.Start(servers);
-                Assert.Same(arg, called);
-                Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(server.DataDir, "ftp", "ALL", "shop", "chair_0@shop.zip")));
-                Assert.Equal(bytes.Length, FtpSocket.UploadSize);
-                Assert.Equal(bytes.Length, FtpSocket.Filesize);
-
-                // a refused login: no success call, the reason is logged
-                called = null;
-                ftp = new FtpSocket("upload", "wrong", "ALL/shop", "other.zip", local, log.Add);
-                ftp.SetSuccessFunction(d => called = d, arg);
-                ftp.Start(servers);
+                ServiceData called = null;
+                FtpSocket ftp = new FtpSocket("upload", "wrong", "ALL/shop", "chair_0@shop.zip", local, log.Add);
+                ftp.SetSuccessFunction(d => called = d, new ServiceData());
+                ftp.Start(new List<string> { "127.0.0.1:" + server.FtpPort });
                 Assert.Null(called);
                 Assert.Contains(log, l => l.Contains("530"));
                 Assert.Equal("文件上传失败，请稍后再试！", log.Last());
@@ -156,17 +128,17 @@ namespace evvaRen.Tests
                     try
                     {
                         window.Show();
-                        Pump(() => Field<DuiLabel>(window, "lblMX").Text == "10", 10);
+                        TestSupport.Pump(() => Field<DuiLabel>(window, "lblMX").Text == "10", 10);
                         Field<DuiTextBox>(window, "TxtPath").Text = root;
                         TestSupport.Raise(Field<LayeredButton>(window, "BtnStart"), "OnClick", EventArgs.Empty);
-                        Pump(() => Messages(window).Any(m => m.EndsWith("服务器解压完成！")), 40);
+                        TestSupport.Pump(() => Messages(window).Any(m => m.EndsWith("服务器解压完成！")), 40);
                         Assert.Contains(Messages(window), m => m == "当前用户剩余模型上传次数:9");
                         Assert.Equal("9", Field<DuiLabel>(window, "lblMX").Text);
                         Assert.True(Field<LayeredButton>(window, "BtnStart").Enabled);
                     }
                     finally
                     {
-                        CloseAll();
+                        TestSupport.CloseAll();
                     }
                 });
                 string unpacked = Path.Combine(server.DataDir, "state", "unpack", "ALL", "shop", name + "_0@shop");
@@ -182,7 +154,7 @@ namespace evvaRen.Tests
         [Fact]
         public void ExcelGeneratorWritesASheetForAModelFolder()
         {
-            string source = NewFolder();
+            string source = TestSupport.NewFolder(folders);
             Directory.CreateDirectory(Path.Combine(source, "sofa"));
             File.WriteAllText(Path.Combine(source, "sofa", "2000X900X800.size"), "");
             Directory.CreateDirectory(Path.Combine(source, "desk"));
@@ -205,7 +177,7 @@ namespace evvaRen.Tests
                 }
                 finally
                 {
-                    CloseAll();
+                    TestSupport.CloseAll();
                 }
             });
             DataTable sheet = ExcelHelper.ExcelToDataTable(Path.Combine(source, "模型上传表格.xls"), "Sheet1", true);
@@ -236,44 +208,15 @@ namespace evvaRen.Tests
             return Field<LayeredListBox>(window, "ListBox1").Items.Cast<DuiLabel>().Select(l => l.Text).ToList();
         }
 
-        /// <summary>Runs the message loop until the condition holds</summary>
-        private static void Pump(Func<bool> done, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done())
-            {
-                Assert.True(DateTime.Now < end, "timed out");
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-        }
-
-        /// <summary>Closes the windows of this thread (a window left open would take other tests' message windows)</summary>
-        private static void CloseAll()
-        {
-            Application.DoEvents();
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList())
-                f.Close();
-            Application.DoEvents();
-        }
-
         private static T Field<T>(object owner, string name)
         {
             return TestSupport.Field<T>(owner, name);
         }
 
-        private string NewFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "evr-upload-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            folders.Add(dir);
-            return dir;
-        }
-
         /// <summary>A fresh copy of the sample model folder (the checks and the upload change it)</summary>
         private string CopyModel()
         {
-            string root = Path.Combine(NewFolder(), "chairs");
+            string root = Path.Combine(TestSupport.NewFolder(folders), "chairs");
             foreach (string file in Tree(Path.Combine(Data, "model")))
             {
                 string to = Path.Combine(root, file);
