@@ -44,16 +44,16 @@ namespace _evvaRen
         /// <summary>
         /// 业务接口（上传次数）地址
         /// </summary>
-        public static string BusinessServiceUrl = ConfigurationManager.AppSettings["BusinessServiceUrl"] ?? "http://127.0.0.1:8600/";
+        public static string BusinessServiceUrl = ConfigurationManager.AppSettings["BusinessServiceUrl"] ?? "";
 
         /// <summary>
         /// FTP服务器（host:port），依次尝试
         /// </summary>
-        public static List<string> FTPServers = List("FTPServers", "127.0.0.1:2121");
+        public static List<string> FTPServers = List("FTPServers", "");
 
-        public static string FtpUser = ConfigurationManager.AppSettings["FtpUser"] ?? "upload";
+        public static string FtpUser = ConfigurationManager.AppSettings["FtpUser"] ?? "";
 
-        public static string FtpPwd = ConfigurationManager.AppSettings["FtpPwd"] ?? "upload123";
+        public static string FtpPwd = ConfigurationManager.AppSettings["FtpPwd"] ?? "";
 
         /// <summary>
         /// 允许上传的文件扩展名（小写，带点）

@@ -79,16 +79,8 @@ namespace LayeredSkin
                         for (int x = r.X; x < r.Right; x += s.Width)
                             g.DrawImage(img, x, y, s.Width, s.Height);
                     break;
-                case ImageLayout.Center:
-                    g.DrawImage(img, r.X + (r.Width - s.Width) / 2, r.Y + (r.Height - s.Height) / 2, s.Width, s.Height);
-                    break;
                 case ImageLayout.Stretch:
                     g.DrawImage(img, r);
-                    break;
-                case ImageLayout.Zoom:
-                    float k = Math.Min((float)r.Width / s.Width, (float)r.Height / s.Height);
-                    float w = s.Width * k, h = s.Height * k;
-                    g.DrawImage(img, r.X + (r.Width - w) / 2, r.Y + (r.Height - h) / 2, w, h);
                     break;
                 default:
                     g.DrawImage(img, r.X, r.Y, s.Width, s.Height);

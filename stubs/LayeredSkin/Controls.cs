@@ -19,8 +19,7 @@ namespace LayeredSkin.Controls
 
     public enum ListOrientation
     {
-        Vertical,
-        Horizontal
+        Vertical
     }
 
     /// <summary>
@@ -275,7 +274,7 @@ namespace LayeredSkin.Controls
                     img = pressedImage;
                 else if (controlState != ControlStates.Normal && hoverImage != null)
                     img = hoverImage;
-                Draw.Image(g, img, r, adaptImage ? ImageLayout.Stretch : ImageLayout.Center);
+                Draw.Image(g, img, r, adaptImage ? ImageLayout.Stretch : ImageLayout.None);
             }
             r.Offset(TextLocationOffset);
             Draw.Text(g, Text, Font, ForeColor, r, Draw.Format(ContentAlignment.MiddleCenter), TextRenderingHint,
@@ -425,13 +424,12 @@ namespace LayeredSkin.Controls
     }
 
     /// <summary>
-    /// 列表：Items 按 Orientation 依次排列（不看各项的 Top/Left 主方向坐标），ListTop 为滚动
+    /// 列表：Items 自上而下依次排列（不看各项的 Top），ListTop 为滚动
     /// 偏移（像素），Value 为滚动位置 0..1；滚轮与拖动滚动条可滚动。
     /// </summary>
     public class LayeredListBox : LayeredBaseControl
     {
         private int listTop;
-        private ListOrientation orientation;
         private bool dragging, thumbHot;
         private int dragOffset;
 
@@ -448,7 +446,7 @@ namespace LayeredSkin.Controls
         }
 
         public DuiControlCollection Items { get; private set; }
-        public ListOrientation Orientation { get { return orientation; } set { orientation = value; InvalidateSafe(); } }
+        public ListOrientation Orientation { get; set; }
 
         public int ListTop
         {
@@ -479,7 +477,6 @@ namespace LayeredSkin.Controls
             ListTop = value;
         }
 
-        public bool AutoFocus { get; set; }
         public bool EnabledMouseWheel { get; set; }
         /// <summary>滚轮一格滚动的像素</summary>
         public int RollSize { get; set; }
@@ -489,18 +486,14 @@ namespace LayeredSkin.Controls
         public Color ScrollBarColor { get; set; }
         public Color ScrollBarHoverColor { get; set; }
         // 以下设置在此实现中不起作用
+        public bool AutoFocus { get; set; }
         public Size ItemSize { get; set; }
         public bool SmoothScroll { get; set; }
         public bool Ulmul { get; set; }
 
-        private bool Vertical
-        {
-            get { return orientation == ListOrientation.Vertical; }
-        }
-
         private int Extent
         {
-            get { return Vertical ? ClientSize.Height : ClientSize.Width; }
+            get { return ClientSize.Height; }
         }
 
         internal int ContentLength()
@@ -508,7 +501,7 @@ namespace LayeredSkin.Controls
             int n = 0;
             foreach (DuiBaseControl c in Items)
                 if (c.Visible)
-                    n += Vertical ? c.Margin.Vertical + c.Height : c.Margin.Horizontal + c.Width;
+                    n += c.Margin.Vertical + c.Height;
             return n;
         }
 
@@ -525,20 +518,9 @@ namespace LayeredSkin.Controls
             {
                 if (!c.Visible)
                     continue;
-                Rectangle r;
-                if (Vertical)
-                {
-                    p += c.Margin.Top;
-                    r = new Rectangle(c.Left + c.Margin.Left, p, c.Width, c.Height);
-                    p += c.Height + c.Margin.Bottom;
-                }
-                else
-                {
-                    p += c.Margin.Left;
-                    r = new Rectangle(p, c.Top + c.Margin.Top, c.Width, c.Height);
-                    p += c.Width + c.Margin.Right;
-                }
-                l.Add(new KeyValuePair<DuiBaseControl, Rectangle>(c, r));
+                p += c.Margin.Top;
+                l.Add(new KeyValuePair<DuiBaseControl, Rectangle>(c, new Rectangle(c.Left + c.Margin.Left, p, c.Width, c.Height)));
+                p += c.Height + c.Margin.Bottom;
             }
             return l;
         }
@@ -547,14 +529,13 @@ namespace LayeredSkin.Controls
         private Rectangle Thumb(out Rectangle track)
         {
             Size s = ClientSize;
-            track = Vertical ? new Rectangle(s.Width - ScrollBarWidth, 0, ScrollBarWidth, s.Height)
-                : new Rectangle(0, s.Height - ScrollBarWidth, s.Width, ScrollBarWidth);
+            track = new Rectangle(s.Width - ScrollBarWidth, 0, ScrollBarWidth, s.Height);
             int content = ContentLength(), ext = Extent;
             if (!ShowScrollBar || ext <= 0 || content <= ext)
                 return Rectangle.Empty;
             int len = Math.Max(10, (int)((long)ext * ext / content));
             int pos = (int)((long)(ext - len) * Math.Min(listTop, content - ext) / (content - ext));
-            return Vertical ? new Rectangle(track.X, pos, track.Width, len) : new Rectangle(pos, track.Y, len, track.Height);
+            return new Rectangle(track.X, pos, track.Width, len);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -577,13 +558,6 @@ namespace LayeredSkin.Controls
             RefreshHover();
         }
 
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            if (AutoFocus)
-                Focus();
-        }
-
         protected override void OnMouseDown(MouseEventArgs e)
         {
             Rectangle track;
@@ -595,10 +569,8 @@ namespace LayeredSkin.Controls
             }
             // 拖动滚动条；点在轨道上时滑块中心跳到该处
             dragging = true;
-            int at = Vertical ? e.Y : e.X;
-            int start = Vertical ? thumb.Y : thumb.X, len = Vertical ? thumb.Height : thumb.Width;
-            dragOffset = thumb.Contains(e.Location) ? at - start : len / 2;
-            DragTo(at);
+            dragOffset = thumb.Contains(e.Location) ? e.Y - thumb.Y : thumb.Height / 2;
+            DragTo(e.Y);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -607,7 +579,7 @@ namespace LayeredSkin.Controls
             Rectangle thumb = Thumb(out track);
             if (dragging)
             {
-                DragTo(Vertical ? e.Y : e.X);
+                DragTo(e.Y);
                 return;
             }
             if (thumbHot != thumb.Contains(e.Location))
@@ -633,8 +605,7 @@ namespace LayeredSkin.Controls
         {
             Rectangle track;
             Rectangle thumb = Thumb(out track);
-            int len = Vertical ? thumb.Height : thumb.Width;
-            int range = Extent - len, content = ContentLength();
+            int range = Extent - thumb.Height, content = ContentLength();
             ListTop = range <= 0 ? 0 : (int)((long)(at - dragOffset) * (content - Extent) / range);
         }
     }

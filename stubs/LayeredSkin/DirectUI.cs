@@ -492,10 +492,7 @@ namespace LayeredSkin.DirectUI
 
         internal override void OnPaint(Graphics g, Rectangle r)
         {
-            ImageLayout l = sizeMode == PictureBoxSizeMode.StretchImage ? ImageLayout.Stretch
-                : sizeMode == PictureBoxSizeMode.Zoom ? ImageLayout.Zoom
-                : sizeMode == PictureBoxSizeMode.CenterImage ? ImageLayout.Center : ImageLayout.None;
-            Draw.Image(g, image, r, l);
+            Draw.Image(g, image, r, sizeMode == PictureBoxSizeMode.StretchImage ? ImageLayout.Stretch : ImageLayout.None);
         }
     }
 

@@ -1,12 +1,11 @@
 /*
  * Stand-in for the Win32 calls that Comm makes (Kernel32 file mapping in Comm.ShareMemory,
- * user32 PostMessage in Comm.WinAPI, SendMessage and SetFocus), for running under Mono on Linux. Comm.dll.config maps
- * the DLL names to this library.
+ * user32 PostMessage in Comm.WinAPI), for running under Mono on Linux. Comm.dll.config maps
+ * the DLL names to this library; Mono binds a DllImport only when it is called.
  * - A named file mapping is POSIX shared memory "/<name>". Every handle holds a shared flock on
  *   it, so a name nobody holds any more counts as gone, as on Windows when its last handle closes.
  * - PostMessage sends the X11 ClientMessage "_SWF_PostMessageAtom" (hwnd, msg, wParam, lParam)
- *   to the window; Mono's WinForms turns it into a posted message for that window. SendMessage
- *   posts the same way (no answer across processes); SetFocus sets the X input focus.
+ *   to the window; Mono's WinForms turns it into a posted message for that window.
  */
 #include <fcntl.h>
 #include <pthread.h>
@@ -75,29 +74,22 @@ int GetLastError(void)
     return last_error;
 }
 
-/* Opens "/<name>"; with create set, makes it if absent or held by nobody. Returns a handle, 0 on failure. */
-static intptr_t open_mapping(const char *name, int create, uint64_t size)
+/* Only the paging-file mapping (hFile = INVALID_HANDLE_VALUE) is used by the callers: opens "/<name>",
+   made anew if absent or held by nobody. Returns a handle, 0 on failure. */
+intptr_t CreateFileMapping(int hFile, void *lpAttributes, unsigned flProtect, unsigned dwMaxSizeHi, unsigned dwMaxSizeLow, const char *lpName)
 {
     char path[256];
     int fd, existed;
     intptr_t h;
 
-    snprintf(path, sizeof path, "/%s", name);
+    snprintf(path, sizeof path, "/%s", lpName);
     fd = shm_open(path, O_RDWR, 0600);
     existed = fd >= 0;
     if (existed && flock(fd, LOCK_EX | LOCK_NB) == 0)
     {
         /* left behind by processes that have ended: empty it */
         existed = 0;
-        if (create)
-            ftruncate(fd, 0);
-    }
-    if (!existed && !create)
-    {
-        if (fd >= 0)
-            close(fd);
-        last_error = ERROR_FILE_NOT_FOUND;
-        return 0;
+        ftruncate(fd, 0);
     }
     if (fd < 0)
         fd = shm_open(path, O_RDWR | O_CREAT, 0600);
@@ -107,7 +99,7 @@ static intptr_t open_mapping(const char *name, int create, uint64_t size)
         return 0;
     }
     if (!existed)
-        ftruncate(fd, (off_t)size);
+        ftruncate(fd, (off_t)(((uint64_t)dwMaxSizeHi << 32) | dwMaxSizeLow));
     flock(fd, LOCK_SH);
     last_error = existed ? ERROR_ALREADY_EXISTS : 0;
     h = __sync_add_and_fetch(&next_handle, 1);
@@ -115,32 +107,18 @@ static intptr_t open_mapping(const char *name, int create, uint64_t size)
     return h;
 }
 
-/* Only the paging-file mapping (hFile = INVALID_HANDLE_VALUE) is used by the callers. */
-intptr_t CreateFileMapping(int hFile, void *lpAttributes, unsigned flProtect, unsigned dwMaxSizeHi, unsigned dwMaxSizeLow, const char *lpName)
-{
-    return open_mapping(lpName, 1, ((uint64_t)dwMaxSizeHi << 32) | dwMaxSizeLow);
-}
-
-intptr_t OpenFileMapping(int dwDesiredAccess, int bInheritHandle, const char *lpName)
-{
-    return open_mapping(lpName, 0, 0);
-}
-
 void *MapViewOfFile(intptr_t hFileMapping, unsigned dwDesiredAccess, unsigned dwFileOffsetHigh, unsigned dwFileOffsetLow, unsigned dwNumberOfBytesToMap)
 {
     int fd = (int)find(&handles, hFileMapping, 0);
     off_t off = (off_t)(((uint64_t)dwFileOffsetHigh << 32) | dwFileOffsetLow);
     size_t len = dwNumberOfBytesToMap;
-    struct stat st;
     void *p;
 
-    if (fd < 0 || (len == 0 && fstat(fd, &st) != 0))
+    if (fd < 0)
     {
         last_error = ERROR_INVALID_HANDLE;
         return NULL;
     }
-    if (len == 0)
-        len = (size_t)(st.st_size - off);
     p = mmap(NULL, len, PROT_READ | PROT_WRITE, MAP_SHARED, fd, off);
     if (p == MAP_FAILED)
     {
@@ -204,25 +182,4 @@ int PostMessage(int hWnd, unsigned Msg, int wParam, int lParam)
     XFlush(dpy);
     pthread_mutex_unlock(&lock);
     return ok != 0;
-}
-
-/* SendMessage (Comm.ShareMemory): no answer comes back from another process here, so the
-   message is posted and the result is 0. */
-intptr_t SendMessage(intptr_t hWnd, int Msg, int wParam, intptr_t lParam)
-{
-    PostMessage((int)hWnd, (unsigned)Msg, wParam, (int)lParam);
-    return 0;
-}
-
-/* SetFocus (Comm.genfunc): gives the window the keyboard focus; the window that had it is not known (0). */
-intptr_t SetFocus(intptr_t hwnd)
-{
-    pthread_mutex_lock(&lock);
-    if (display() != NULL)
-    {
-        XSetInputFocus(dpy, (Window)hwnd, RevertToParent, CurrentTime);
-        XFlush(dpy);
-    }
-    pthread_mutex_unlock(&lock);
-    return 0;
 }

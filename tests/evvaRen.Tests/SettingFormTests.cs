@@ -9,7 +9,6 @@ using _evvaRen.Models;
 using ICSharpCode.SharpZipLib.Zip;
 using LayeredSkin.Controls;
 using LayeredSkin.DirectUI;
-using Utility.Controls;
 using Xunit;
 
 namespace evvaRen.Tests
@@ -211,16 +210,18 @@ namespace evvaRen.Tests
             {
                 if (!f.Visible || f.InvokeRequired)
                     continue;
-                if (f is FrmColorSelector)
-                {
-                    ((FrmColorSelector)f).SelectedColor = pickColor;
-                    ((Button)f.AcceptButton).PerformClick();
-                    return;
-                }
                 if (f is MsgWindow)
                 {
                     messages += TestSupport.Field<Control>(f, "LblMsg").Text + ";";
                     f.Close();
+                    return;
+                }
+                if (f.GetType().Name == "DialogForm" && TestSupport.Field<object>(f, "owner") is ColorDialog)
+                {
+                    // Mono's colour dialog (FrmColorSelector): set the colour and press OK
+                    ColorDialog c = (ColorDialog)TestSupport.Field<object>(f, "owner");
+                    c.Color = pickColor;
+                    TestSupport.Field<Button>(c, "okButton").PerformClick();
                     return;
                 }
                 if (f.GetType().Name == "DialogForm")
