@@ -216,20 +216,19 @@ namespace evvaRen.Tests
                     f.Close();
                     return;
                 }
-                if (f.GetType().Name == "DialogForm" && TestSupport.Field<object>(f, "owner") is ColorDialog)
-                {
-                    // Mono's colour dialog (FrmColorSelector): set the colour and press OK
-                    ColorDialog c = (ColorDialog)TestSupport.Field<object>(f, "owner");
-                    c.Color = pickColor;
-                    TestSupport.Field<Button>(c, "okButton").PerformClick();
-                    return;
-                }
                 if (f.GetType().Name == "DialogForm")
                 {
+                    object owner = TestSupport.Field<object>(f, "owner");
+                    if (owner is ColorDialog)
+                    {
+                        // Mono's colour dialog (FrmColorSelector): set the colour and press OK
+                        ((ColorDialog)owner).Color = pickColor;
+                        TestSupport.Field<Button>(owner, "okButton").PerformClick();
+                        return;
+                    }
                     // Mono's file dialog: type the file name and press Open
-                    FileDialog d = (FileDialog)TestSupport.Field<object>(f, "owner");
-                    TestSupport.Field<ComboBox>(d, "fileNameComboBox").Text = filePath;
-                    TestSupport.Field<Button>(d, "openSaveButton").PerformClick();
+                    TestSupport.Field<ComboBox>(owner, "fileNameComboBox").Text = filePath;
+                    TestSupport.Field<Button>(owner, "openSaveButton").PerformClick();
                     return;
                 }
             }
