@@ -903,9 +903,10 @@ namespace _evvaRen
                     fs.Close();
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                Environment.Exit(0);
+                MsgWindow msg = new MsgWindow(MsgType.warning, "设置保存出错，原因：" + ex.Message);
+                msg.ShowDialog();
             }
         }
 
