@@ -471,6 +471,10 @@ namespace _evvaRen
         {
             // The flag is set first, and every early exit below clears it again, so it is true
             // only while a run is still being checked or uploaded.
+            if (uploading)
+            {
+                return;
+            }
             uploading = true;
             string path = TxtPath.Text.Trim();
             if (string.IsNullOrEmpty(UserAuth.AuthCode))
