@@ -312,6 +312,7 @@ namespace Cabinet2
                     xe_cab_block = CommOutput.AddBlock(xe_block, part.name != "" ? part.name : part.type, part.type, 0, CommOutput.ToPoint3dStr(part.posX, part.posZ), "LV-2D");
                     if (xe_cab_block != null)
                     {
+                        if (part.parts != null)
                         foreach (Part _part in part.parts)
                         {
                             CreatePart(xe_cab_block, _part);
@@ -382,7 +383,7 @@ namespace Cabinet2
                     pts.Add(new Point2d(m_wdhs[1].X, m_wdhs[1].Z));
                     pts.Add(new Point2d(m_wdhs[0].X, m_wdhs[1].Z));
                     xe_cab_block = CommOutput.AddPolyline(xe_block, CommOutput.ToPoint2dListStr(pts), true, false, "", part.rotateZ,
-                            CommOutput.ToPoint3dStr(part.posX + m_wdhs[0].X, part.posZ + m_wdhs[0].Z), part.name, part.type, "", "LV-2D",
+                            CommOutput.ToPoint3dStr(part.posX, part.posZ), part.name, part.type, "", "LV-2D",
                             50);
                 }
             }
@@ -400,11 +401,11 @@ namespace Cabinet2
                         // the top and bottom corners on the max X side.
                         if (part.openDirection == OpenDirection.LEFT)
                         {
-                            CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, (m_wdhs[1].Z - m_wdhs[0].Z) / 2),
+                            CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, (m_wdhs[1].Z + m_wdhs[0].Z) / 2),
                                     CommOutput.ToPoint3dStr(m_wdhs[1].X, m_wdhs[1].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
-                            CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, (m_wdhs[1].Z - m_wdhs[0].Z) / 2),
-                                    CommOutput.ToPoint3dStr(m_wdhs[1].X, 0), cw_param.DashedStyle, cw_param.DashedScale, 0,
+                            CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, (m_wdhs[1].Z + m_wdhs[0].Z) / 2),
+                                    CommOutput.ToPoint3dStr(m_wdhs[1].X, m_wdhs[0].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
                         }
                         else if (part.openDirection == OpenDirection.RIGHT)
@@ -412,10 +413,10 @@ namespace Cabinet2
                             // For RIGHT, the lines mirror the LEFT case, with the apex on the max
                             // X side.
                             CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, m_wdhs[1].Z),
-                                    CommOutput.ToPoint3dStr(m_wdhs[1].X, (m_wdhs[1].Z - m_wdhs[0].Z) / 2), cw_param.DashedStyle, cw_param.DashedScale, 0,
+                                    CommOutput.ToPoint3dStr(m_wdhs[1].X, (m_wdhs[1].Z + m_wdhs[0].Z) / 2), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
-                            CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, 0),
-                                    CommOutput.ToPoint3dStr(m_wdhs[1].X, (m_wdhs[1].Z - m_wdhs[0].Z) / 2), cw_param.DashedStyle, cw_param.DashedScale, 0,
+                            CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, m_wdhs[0].Z),
+                                    CommOutput.ToPoint3dStr(m_wdhs[1].X, (m_wdhs[1].Z + m_wdhs[0].Z) / 2), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
                         }
                         break;
@@ -425,10 +426,10 @@ namespace Cabinet2
                             // For UP, both lines run from the bottom corners to the top at half
                             // width.
                             CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, m_wdhs[0].Z),
-                                    CommOutput.ToPoint3dStr((m_wdhs[1].X - m_wdhs[0].X) / 2, m_wdhs[1].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
+                                    CommOutput.ToPoint3dStr((m_wdhs[1].X + m_wdhs[0].X) / 2, m_wdhs[1].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
                             CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[1].X, m_wdhs[0].Z),
-                                    CommOutput.ToPoint3dStr((m_wdhs[1].X - m_wdhs[0].X) / 2, m_wdhs[1].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
+                                    CommOutput.ToPoint3dStr((m_wdhs[1].X + m_wdhs[0].X) / 2, m_wdhs[1].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
                         }
                         else if (part.openDirection == OpenDirection.DOWN)
@@ -436,10 +437,10 @@ namespace Cabinet2
                             // For DOWN, both lines run from the top corners to the bottom at half
                             // width.
                             CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[0].X, m_wdhs[1].Z),
-                                    CommOutput.ToPoint3dStr((m_wdhs[1].X - m_wdhs[0].X) / 2, m_wdhs[0].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
+                                    CommOutput.ToPoint3dStr((m_wdhs[1].X + m_wdhs[0].X) / 2, m_wdhs[0].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
                             CommOutput.AddDashedLine(xe_block, CommOutput.ToPoint3dStr(m_wdhs[1].X, m_wdhs[1].Z),
-                                    CommOutput.ToPoint3dStr((m_wdhs[1].X - m_wdhs[0].X) / 2, m_wdhs[0].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
+                                    CommOutput.ToPoint3dStr((m_wdhs[1].X + m_wdhs[0].X) / 2, m_wdhs[0].Z), cw_param.DashedStyle, cw_param.DashedScale, 0,
                                     CommOutput.ToPoint3dStr(part.posX, part.posZ), "", "", "91,91,91", "LV-2D");
                         }
                         break;
