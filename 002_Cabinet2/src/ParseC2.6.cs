@@ -236,15 +236,14 @@ namespace Cabinet2
                     }
                     // These are the base cabinets with the same orientation in the upper half of
                     // the room, ordered by x. The first and last of them are the row ends that may
-                    // also get a depth dimension on the left or right edge. The indexing assumes
-                    // c's row yields at least one match.
+                    // also get a depth dimension on the left or right edge.
                     List<Part> ptl = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posY > (maxy_b+miny_b)/2 && p.posZ < topHeight).ToList();
                  
                     // Leftmost cabinet of the row. Its depth goes on the left edge when no
                     // cabinets run along the left wall. When such cabinets exist, it goes there
                     // only if the cabinet last by y along that wall shares this posX within 0.2,
                     // meaning the two form a corner.
-                    if (c.Index == ptl[0].Index)
+                    if (ptl.Count > 0 && c.Index == ptl[0].Index)
                     {
                         List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 90) < 5 && p.posZ < topHeight).ToList();
                         if (ptl1.Count > 0)
@@ -263,7 +262,7 @@ namespace Cabinet2
                     // Rightmost cabinet of the row. It gets a depth dimension on the right edge
                     // under one of two conditions. Either no cabinets face 270, or the one last by
                     // y ends exactly at posX + width.
-                    if (c.Index == ptl[ptl.Count - 1].Index)
+                    if (ptl.Count > 0 && c.Index == ptl[ptl.Count - 1].Index)
                     {
                         List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 270) < 5 && p.posZ < topHeight).ToList();
                         if (ptl1.Count > 0 && Math.Abs(c.posX + c.width - ptl1[ptl1.Count - 1].posX) < 0.2)
@@ -464,13 +463,11 @@ namespace Cabinet2
                         new DimLevelDef(new Point3d(c.posX, c.posY-c.depth, 0), new Point3d(c.posX, c.posY, 0), c.depth, 0, false).AddListEx(dims_left_t);
                     }
                         
-                    // Wall lists here select posZ > topHeight. The labelling split above uses >=,
-                    // so a cabinet exactly at topHeight is labelled as wall but is left out of
-                    // these row lists.
-                    List<Part> ptl = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posY > (maxy_t + miny_t) / 2 && p.posZ > topHeight).ToList();
-                    if (c.Index == ptl[0].Index)
+                    // The wall lists select posZ >= topHeight, matching the labelling split above.
+                    List<Part> ptl = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posY > (maxy_t + miny_t) / 2 && p.posZ >= topHeight).ToList();
+                    if (ptl.Count > 0 && c.Index == ptl[0].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 90) < 5 && p.posZ > topHeight).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 90) < 5 && p.posZ >= topHeight).ToList();
                         if (ptl1.Count > 0)
                         {
                             if (Math.Abs(c.posX - ptl1[ptl1.Count-1].posX) < 0.2)
@@ -484,9 +481,9 @@ namespace Cabinet2
                         }
 
                     }                    
-                    if (c.Index == ptl[ptl.Count - 1].Index)
+                    if (ptl.Count > 0 && c.Index == ptl[ptl.Count - 1].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 270) < 5 && p.posZ > topHeight).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 270) < 5 && p.posZ >= topHeight).ToList();
                         if (ptl1.Count > 0 && Math.Abs(c.posX + c.width - ptl1[ptl1.Count - 1].posX) < 0.2)
                         {
                             new DimLevelDef(new Point3d(maxx_t, c.posY-c.depth, 0), new Point3d(maxx_t, c.posY, 0), c.depth, 0, false).AddListEx(dims_right_t);
@@ -508,17 +505,17 @@ namespace Cabinet2
                     {
                         new DimLevelDef(new Point3d(maxx_t, c.posY, 0), new Point3d(maxx_t, c.posY + c.width, 0), c.width, 0, false).AddListEx(dims_right_t);
                     }
-                    List<Part> ptl = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posZ > topHeight).ToList();
+                    List<Part> ptl = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posZ >= topHeight).ToList();
                     if (c.Index == ptl[0].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - 180) < 5 && p.posZ > topHeight).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - 180) < 5 && p.posZ >= topHeight).ToList();
                         if (ptl1.Count > 0 && Math.Abs(c.posY - ptl1[0].posY) < 0.2)
                         {
                             new DimLevelDef(new Point3d(c.posX, miny_t, 0), new Point3d(c.posX + c.depth, miny_t, 0), c.depth, 0, true).AddListEx(dims_bottom_t);
                         }
                         else if (ptl1.Count == 0 || ptl1 == null)
                         {
-                            List<Part> ptl2 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ) < 5 && p.posY - p.depth < (miny_t + maxy_t) / 2 && p.posZ > topHeight).ToList();
+                            List<Part> ptl2 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ) < 5 && p.posY - p.depth < (miny_t + maxy_t) / 2 && p.posZ >= topHeight).ToList();
                             if (ptl2.Count > 0)
                             {
                                 if (Math.Abs(c.posY - (ptl2[0].posY - ptl2[0].depth)) < 0.2)
@@ -534,7 +531,7 @@ namespace Cabinet2
                     }
                     if (c.Index == ptl[ptl.Count - 1].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => p.posY > (miny_t + maxy_t) / 2 && p.posZ > topHeight && Math.Abs(p.rotateZ) < 5).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => p.posY > (miny_t + maxy_t) / 2 && p.posZ >= topHeight && Math.Abs(p.rotateZ) < 5).ToList();
                         if (ptl1.Count > 0 && Math.Abs(c.posY + c.width - ptl1[0].posY) < 0.2)
                         {
                             new DimLevelDef(new Point3d(c.posX, maxy_t, 0), new Point3d(c.posX + c.depth, maxy_t, 0), c.depth, 0, true).AddListEx(dims_top_t);
@@ -557,10 +554,10 @@ namespace Cabinet2
                     {
                         new DimLevelDef(new Point3d(c.posX, miny_t, 0), new Point3d(c.posX - c.width, miny_t, 0), c.width, 0, true).AddListEx(dims_bottom_t);
                     }
-                    List<Part> ptl = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posZ > topHeight).ToList();//180
+                    List<Part> ptl = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posZ >= topHeight).ToList();//180
                     if (c.Index == ptl[0].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 90) < 5 && p.posZ > topHeight).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 90) < 5 && p.posZ >= topHeight).ToList();
                         if (ptl1.Count > 0 && Math.Abs(c.posX - c.width - ptl1[0].posX) < 0.2)
                         {
                             new DimLevelDef(new Point3d(minx_t, c.posY, 0), new Point3d(minx_t, c.posY + c.depth, 0), c.depth, 0, false).AddListEx(dims_left_t);
@@ -572,7 +569,7 @@ namespace Cabinet2
                     }
                     if (c.Index == ptl[ptl.Count - 1].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 270) < 5 && p.posZ > topHeight).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - 270) < 5 && p.posZ >= topHeight).ToList();
                         if (ptl1.Count == 0)
                         {
                             new DimLevelDef(new Point3d(maxx_t, c.posY, 0), new Point3d(maxx_t, c.posY + c.depth, 0), c.depth, 0, false).AddListEx(dims_right_t);
@@ -595,13 +592,13 @@ namespace Cabinet2
                     {
                         new DimLevelDef(new Point3d(maxx_t, c.posY, 0), new Point3d(maxx_t, c.posY - c.width, 0), c.width, 0, false).AddListEx(dims_right_t);
                     }
-                    List<Part> ptl = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posZ > topHeight).ToList();
+                    List<Part> ptl = p_prj.OrderBy(p => p.posY).Where(p => Math.Abs(p.rotateZ - c.rotateZ) < 5 && p.posZ >= topHeight).ToList();
                     if (c.Index == ptl[0].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - 180) < 5 && p.posZ > topHeight).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ - 180) < 5 && p.posZ >= topHeight).ToList();
                         if (ptl1.Count == 0)
                         {
-                            List<Part> ptl2 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ) < 5 && p.posY - p.depth < (miny_t + maxy_t) / 2 && p.posZ > topHeight).ToList();
+                            List<Part> ptl2 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ) < 5 && p.posY - p.depth < (miny_t + maxy_t) / 2 && p.posZ >= topHeight).ToList();
                             if (ptl2.Count > 0 && Math.Abs(ptl2[ptl2.Count - 1].posY - ptl2[ptl2.Count - 1].depth - (c.posY - c.width)) < 0.2)
                             {
                                 new DimLevelDef(new Point3d(c.posX - c.depth, miny_t, 0), new Point3d(c.posX, miny_t, 0), c.depth, 0, true).AddListEx(dims_bottom_t);
@@ -619,7 +616,7 @@ namespace Cabinet2
                     }
                     if (c.Index == ptl[ptl.Count - 1].Index)
                     {
-                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ) < 5 && p.posZ > topHeight).ToList();
+                        List<Part> ptl1 = p_prj.OrderBy(p => p.posX).Where(p => Math.Abs(p.rotateZ) < 5 && p.posZ >= topHeight).ToList();
                         if (ptl1.Count == 0)
                         {
                             new DimLevelDef(new Point3d(c.posX - c.depth, maxy_t, 0), new Point3d(c.posX, maxy_t, 0), c.depth, 0, true).AddListEx(dims_top_t);

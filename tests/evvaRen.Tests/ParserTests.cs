@@ -56,6 +56,10 @@ namespace evvaRen.Tests
             Find(cad, "TextC", "Content=脚线布置面图");
             Assert.Equal(new[] { 800.0, 18 }, Extent(Find(cad, "Polyline", "Name=脚线", "Type=FootLine"), "Point"));
             Assert.Equal(new[] { 180.0, 1000 }, Extent(Find(cad, "Hatch", "Name=脚线", "MovePoint=0,0,0"), "Section"));
+            // A unit at 0 in the lower half of the plan, with none at 0 above it, is still drawn.
+            XElement doc = XElement.Parse(Doc("cupboard.xml"));
+            doc.Descendants("Part").First(p => (string)p.Attribute("name") == "地柜").SetAttributeValue("posY", "-1400");
+            Find(XElement.Parse(new Cabinet2.ParseC2().ParseToCAD(doc.ToString(), "", "", "8310,5700|8310,716")), "Block", "Name=地柜");
         }
 
         [Fact]
