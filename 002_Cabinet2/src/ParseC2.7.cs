@@ -236,17 +236,16 @@ namespace Cabinet2
                 // skipped and add no outline or dimensions.
                 if (l.section.Count < 3)
                     continue;
-                pts2d = TorlaVel.MathFunc.GetPointsMinMax(l.section);
-                foreach (Path p in l.paths)
+                foreach (Path path in l.paths)
                 {
+                    pts2d = TorlaVel.MathFunc.GetPointsMinMax(l.section);
                     // Offsets the path by each side of the section width and joins the two
                     // results, the right side reversed, into one closed outline.
-                    zhexian_left = TorlaVel.MathFunc.GetProfileEx(p.pts, l.profile, -pts2d[0].X);
-                    zhexian_right = TorlaVel.MathFunc.GetProfileEx(p.pts, l.profile, -pts2d[1].X);
+                    zhexian_left = TorlaVel.MathFunc.GetProfileEx(path.pts, l.profile, -pts2d[0].X);
+                    zhexian_right = TorlaVel.MathFunc.GetProfileEx(path.pts, l.profile, -pts2d[1].X);
                     for (int j = zhexian_right.Count - 1; j >= 0; j--)
                         zhexian_left.Add(zhexian_right[j]);
                     CommOutput.AddPolyline(xe_out, CommOutput.ToPoint2dListStr(zhexian_left), true, false, "", 0.0, CommOutput.ToPoint3dStr(0, 0, 0), l.type, l.oldType, "0,255,255", "LV-2D", 50);
-                }
 
 
                 #region 生成追加尺寸
@@ -357,6 +356,7 @@ namespace Cabinet2
                     new DimLevelDef(StartPt, EndPt, 0, 0, true).AddListEx(bottom_dim);
                 }
                 #endregion
+                }
 
             }
 
