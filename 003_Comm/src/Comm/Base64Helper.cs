@@ -68,6 +68,7 @@ namespace Comm
 
                     CopyStream(instream, outstream);
                     instream.Close();
+                    outstream.Close();
                     return instreamtmp.ToArray();
                 }
             }
