@@ -37,6 +37,8 @@ namespace evvaRen.Tests
         {
             Assert.True(Maths.IsPointsColine(new List<Point3d> { new Point3d(2, 2, 0), new Point3d(0, 0, 0), new Point3d(1, 1, 0) }));
             Assert.False(Maths.IsPointsColine(new List<Point3d> { new Point3d(2, 2, 0), new Point3d(0, 0, 0), new Point3d(1, 0, 0) }));
+            // A peak between two ends at the same height is not a line.
+            Assert.False(Maths.IsPointsColine(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(1, 5, 0), new Point3d(2, 0, 0) }));
         }
 
         [Fact]

@@ -129,10 +129,10 @@ namespace Comm
         /// <returns></returns>
         public static bool IsPointsColine(IList<Point3d> list)
         {
-            var minx = list.OrderBy(a => a.X).Min();
-            var maxx = list.OrderBy(a => a.X).Max();
-            var miny = list.OrderBy(a => a.Y).Min();
-            var maxy = list.OrderBy(a => a.Y).Max();
+            var minx = list.OrderBy(a => a.X).First();
+            var maxx = list.OrderBy(a => a.X).Last();
+            var miny = list.OrderBy(a => a.Y).First();
+            var maxy = list.OrderBy(a => a.Y).Last();
             // If minx and maxx share X, or miny and maxy share Y, within 0.001, the points count
             // as collinear without the distance test.
             if (Math.Abs(minx.X - maxx.X) < 0.001 || Math.Abs(maxy.Y - miny.Y) < 0.001) return true;
