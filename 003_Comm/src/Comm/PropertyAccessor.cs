@@ -78,7 +78,9 @@ namespace Comm
             {
                 FieldType = myFieldInfo.PropertyType;
                 GetValueDelegate = (Func<T, P>)Delegate.CreateDelegate(typeof(Func<T, P>), myFieldInfo.GetGetMethod());
-                SetValueDelegate = (Action<T, P>)Delegate.CreateDelegate(typeof(Action<T, P>), myFieldInfo.GetSetMethod());
+                MethodInfo setMethod = myFieldInfo.GetSetMethod();
+                if (setMethod != null)
+                    SetValueDelegate = (Action<T, P>)Delegate.CreateDelegate(typeof(Action<T, P>), setMethod);
             }
         }
 
