@@ -76,7 +76,7 @@ int GetLastError(void)
 
 /* Only the paging-file mapping (hFile = INVALID_HANDLE_VALUE) is used by the callers: opens "/<name>",
    made anew if absent or held by nobody. Returns a handle, 0 on failure. */
-intptr_t CreateFileMapping(int hFile, void *lpAttributes, unsigned flProtect, unsigned dwMaxSizeHi, unsigned dwMaxSizeLow, const char *lpName)
+intptr_t CreateFileMapping(intptr_t hFile, void *lpAttributes, unsigned flProtect, unsigned dwMaxSizeHi, unsigned dwMaxSizeLow, const char *lpName)
 {
     char path[256];
     int fd, existed;

@@ -15,7 +15,7 @@ namespace Comm
         public static extern IntPtr SendMessage(IntPtr hWnd, int Msg, int wParam, IntPtr lParam);
 
         [DllImport("Kernel32.dll", CharSet = CharSet.Auto)]
-        public static extern IntPtr CreateFileMapping(int hFile, IntPtr lpAttributes, uint flProtect, uint dwMaxSizeHi, uint dwMaxSizeLow, string lpName);
+        public static extern IntPtr CreateFileMapping(IntPtr hFile, IntPtr lpAttributes, uint flProtect, uint dwMaxSizeHi, uint dwMaxSizeLow, string lpName);
         [DllImport("Kernel32.dll", CharSet = CharSet.Auto)]
         public static extern IntPtr OpenFileMapping(int dwDesiredAccess, [MarshalAs(UnmanagedType.Bool)] bool bInheritHandle, string lpName);
         [DllImport("Kernel32.dll", CharSet = CharSet.Auto)]
@@ -89,7 +89,7 @@ namespace Comm
             m_MemSize = lngSize;
             if (strName.Length > 0)
             {
-                m_hSharedMemoryFile = CreateFileMapping(INVALID_HANDLE_VALUE, IntPtr.Zero,
+                m_hSharedMemoryFile = CreateFileMapping(new IntPtr(INVALID_HANDLE_VALUE), IntPtr.Zero,
                     PAGE_READWRITE, 0, (uint)lngSize, strName);//创建共享内存
                 if (m_hSharedMemoryFile == IntPtr.Zero)
                 {
@@ -145,6 +145,7 @@ namespace Comm
             {
                 UnmapViewOfFile(m_pwData);
                 CloseHandle(m_hSharedMemoryFile);
+                m_bInit = false;
             }
         }
 
