@@ -83,10 +83,9 @@ namespace Comm
                     XElement xe2 = xe1.Element(lvalue);
                     if (xe2 == null)
                     {
-                        ret = new XElement(lvalue); //xe2
-                        xe1.Add(ret);
+                        xe2 = new XElement(lvalue); //xe2
+                        xe1.Add(xe2);
                         bSave = true;
-                        return ret;
                     }
                     xe1 = xe2;
                 }
@@ -539,6 +538,7 @@ namespace Comm
                 FileStream fs = new FileStream(sFile, FileMode.Open);
                 MemoryStream ms = new MemoryStream();
                 fs.CopyTo(ms);
+                ms.Position = 0;
                 img = System.Drawing.Image.FromStream(ms);
                 fs.Close();
             }
