@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Linq;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Media;
@@ -17,8 +18,8 @@ namespace TorlaVel
 {
     /// <summary>
     /// Static builders emit one XML child per drawing item under a caller-supplied root. Numbers
-    /// are written by XElement's invariant-culture formatting, while point strings come from the
-    /// culture-dependent To*Str helpers below.
+    /// are written by XElement's invariant-culture formatting, and point strings by the To*Str
+    /// helpers below, also in the invariant culture.
     /// </summary>
     public class CommOutput
     {
@@ -716,39 +717,38 @@ namespace TorlaVel
         //形成比例字符串
         public static string ToScaleStr(double x, double y, double z)
         {
-            // double.ToString uses the current culture. Where the decimal mark is a comma, 1.5
-            // prints as "1,5" and collides with the ',' separator, and this holds for every To*Str
-            // helper here.
-            return x.ToString() + "," + y.ToString() + "," + z.ToString();
+            // Numbers are written in the invariant culture. Where the current culture's decimal mark
+            // is a comma, 1.5 would print as "1,5" and collide with the ',' separator.
+            return x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture) + "," + z.ToString(CultureInfo.InvariantCulture);
         }
 
         //点小数格式变成字符串格式 x,y
         public static string ToPoint2dStr(Point2d p)
         {
-            return p.X.ToString() + "," + p.Y.ToString();
+            return p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture);
         }
         //点小数格式变成字符串格式 x,y
         public static string ToPoint2dStr(double x = 0, double y = 0)
         {
             // With no arguments this returns "0,0".
-            return x.ToString() + "," + y.ToString();
+            return x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture);
         }
 
         //点小数格式变成字符串格式 x,y,z
         public static string ToPoint3dStr(Point3d p)
         {
-            return p.X.ToString() + "," + p.Y.ToString() + "," + p.Z.ToString();
+            return p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture) + "," + p.Z.ToString(CultureInfo.InvariantCulture);
         }
         public static string ToPoint3dStr(Point2d p)
         {
             // A 2D point is lifted to 3D with z fixed at "0", so (3,4) becomes "3,4,0".
-            return p.X.ToString() + "," + p.Y.ToString() + "," + "0";
+            return p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture) + "," + "0";
         }
 
         //点小数格式变成字符串格式 x,y,z
         public static string ToPoint3dStr(double x, double y, double z = 0)
         {
-            return x.ToString() + "," + y.ToString() + "," + z.ToString();
+            return x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture) + "," + z.ToString(CultureInfo.InvariantCulture);
         }
 
         // 点小数格式变成字符串格式 0,0,0
