@@ -76,7 +76,7 @@ namespace TorlaVel
 
         /// <summary>
         /// Returns the centre of the circle through three points by intersecting two perpendicular
-        /// bisectors. If p1 and p2, or p2 and p3, share an X value, it returns (0,0).
+        /// bisectors. If any two of the points share an X value, it returns (0,0).
         /// </summary>
         public static Point2d ArcCenter(Point2d p1, Point2d p2, Point2d p3)
         {
@@ -89,10 +89,10 @@ namespace TorlaVel
             double x3 = p3.X;
             double y3 = p3.Y;
 
-            // Both divisors use (x1-x2) and (x1-x3), but the check only excludes x1==x2 and
-            // x2==x3. When x1==x3, or the points are collinear, the division goes to Infinity or
+            // Both divisors use (x1-x2) and (x1-x3), so the check excludes x1==x2 and x1==x3, as
+            // well as x2==x3. When the points are collinear, the division goes to Infinity or
             // NaN.
-            if (x1 != x2 && x2 != x3)
+            if (x1 != x2 && x2 != x3 && x1 != x3)
             {
                 double tmp1 = (x1 * x1 - x2 * x2 + y1 * y1 - y2 * y2) / (2 * x1 - 2 * x2);
                 double tmp2 = (y1 - y2) / (x1 - x2);
@@ -321,6 +321,10 @@ namespace TorlaVel
                     count++;
                     continue;
                 }
+                if (Math.Abs(pix - p1Y) < Esp || Math.Abs(px - p1Y) < Esp)
+                {
+                    continue;
+                }
                 p2 = new Point2d(Math.Min(p[i].X, p[endpoint].X) - 10, p2.Y);
                 // The scale is the parameter along p1->p2 of the edge's line. A value strictly
                 // between 0 and 1 means the crossing lies on the ray segment.
@@ -450,9 +454,8 @@ namespace TorlaVel
         {
             Point2d v1 = new Point2d(basePoint.X, basePoint.Y);
             Point2d v2 = new Point2d(currPoint.X, currPoint.Y);
-            // Angles below 0.1 rad (about 5.7 degrees) are treated as no rotation. In that case Z
-            // is forced to 0, not kept.
-            if (Math.Abs(dAngle) < 0.1)
+            // A zero angle is no rotation. In that case Z is forced to 0, not kept.
+            if (dAngle == 0)
             {
                 return new Point3d(currPoint.X, currPoint.Y, 0);
             }
@@ -469,9 +472,9 @@ namespace TorlaVel
         public static Point3d GetRotatePoint0(Point3d currPoint, double dAngle)
         {
             Point2d v2 = new Point2d(currPoint.X, currPoint.Y);
-            if (Math.Abs(dAngle) < 0.1)
+            if (dAngle == 0)
             {
-                return new Point3d(currPoint.X, currPoint.Y, 0);
+                return new Point3d(currPoint.X, currPoint.Y, currPoint.Z);
             }
             // This compares a Point3d with a Point2d, so whether it can ever match depends on
             // Point3d.Equals.
@@ -991,8 +994,8 @@ namespace TorlaVel
         // 将P3点，按角度angle偏移长度len后，与p3同z的点
         public static Point3d GetDistPoint(Point3d p3, double angle, double length)
         {
-            Point3d p = new Point3d(length, 0, 0);
-            return FormatPoint3d(GetRotatePoint(p3, p, angle));
+            Point3d p = new Point3d(p3.X + length * Math.Cos(angle), p3.Y + length * Math.Sin(angle), p3.Z);
+            return FormatPoint3d(p);
         }
 
 
