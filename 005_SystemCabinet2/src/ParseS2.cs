@@ -509,7 +509,7 @@ namespace SystemCabinet2
                 {
                     if (curRoom != null && p.RoomUID != curRoom.uid) continue;
                     // Plan extents use the footprint of width by depth turned by rotateZ.
-                    var ps = MathFunc.RotateLengthWidthMinMax(p.width, p.depth, p.rotateZ);
+                    var ps = MathFunc.RotateLengthWidthMinMax(p.width, p.depth, p.rotateZ * Math.PI / 180);
                     if (bOne)
                     {
                         bOne = false;
@@ -605,10 +605,9 @@ namespace SystemCabinet2
             CreateSystemHor();
 
             CreateWardrobe2DEx2Ver();
-            // CreateWardrobe2DEx2Ver moves m_dStartX past every elevation. m_dSlidingDoorStartX is
-            // not assigned in this class, so the door details are placed at the value that field
-            // already holds.
-            m_dStartX = m_dSlidingDoorStartX;
+            // CreateWardrobe2DEx2Ver moves m_dStartX past every elevation. m_dSlidingDoorStartX
+            // records that position, so the door details go in the slot after the last elevation.
+            m_dSlidingDoorStartX = m_dStartX;
             CreateSlidingDoorEx2();
         }
 
