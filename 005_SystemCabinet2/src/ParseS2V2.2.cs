@@ -46,10 +46,11 @@ namespace SystemCabinet2
                     Point3d pt = MathFunc.GetRotatePoint(Point3d.Origin, new Point3d(item.posX, item.posY, 0), -delAngle * Math.PI / 180);
                     item.posX = pt.X;
                     item.posY = pt.Y;
-                    // Adding 360 once keeps rotateZ in 0..360 for turns down to -360, which the
+                    // Wrapping by 360 once keeps rotateZ in 0..360 for turns within -360..360, which the
                     // facing groups below depend on.
                     item.rotateZ -= delAngle;
                     if (item.rotateZ < 0) item.rotateZ += 360;
+                    if (item.rotateZ >= 360) item.rotateZ -= 360;
                 }
             }
 
@@ -125,7 +126,7 @@ namespace SystemCabinet2
             // Units are grouped by the side they face, within 5 degrees of 0, 270, 180 or 90.
             // Units at any other angle are neither drawn nor dimensioned. Each group is sorted
             // along its wall.
-            var embed = plist.Where(p => Math.Abs(p.rotateZ) < 5).OrderBy(p => p.minx).ThenBy(p => p.miny);
+            var embed = plist.Where(p => Math.Abs(p.rotateZ) < 5 || Math.Abs(p.rotateZ - 360) < 5).OrderBy(p => p.minx).ThenBy(p => p.miny);
             var t270 = plist.Where(p => Math.Abs(p.rotateZ - 270) < 5).OrderBy(p => p.miny).ThenBy(p => p.minx);
             var t180 = plist.Where(p => Math.Abs(p.rotateZ - 180) < 5).OrderBy(p => p.minx).ThenBy(p => p.miny);
             var t90 = plist.Where(p => Math.Abs(p.rotateZ - 90) < 5).OrderBy(p => p.miny).ThenBy(p => p.minx);
