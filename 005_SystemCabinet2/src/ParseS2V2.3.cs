@@ -45,11 +45,15 @@ namespace SystemCabinet2
                     // The part's own angle drops by the same amount so its footprint turns with
                     // its position.
                     p.rotateZ = p.rotateZ - fAngle;
-                    // Keep rotateZ non-negative. For example, 10 - 30 = -20 becomes 340. A single
-                    // +360 assumes rotateZ was already within 0..360 before.
+                    // Keep rotateZ within 0..360. For example, 10 - 30 = -20 becomes 340. A single
+                    // +360 or -360 assumes rotateZ was already within 0..360 before.
                     if (p.rotateZ < 0)
                     {
                         p.rotateZ = p.rotateZ + 360;
+                    }
+                    else if (p.rotateZ >= 360)
+                    {
+                        p.rotateZ = p.rotateZ - 360;
                     }
                 }
                 foreach (var l in toplines)
@@ -212,7 +216,7 @@ namespace SystemCabinet2
             // dimensioned on the down edge (maxy), 270 on the right (maxx), 180 on the left edge
             // (miny), and 90 on the up side (minx). A part at any other angle gets no outline and
             // no dimension here.
-            var lines1 = topPartList.Where(p => Math.Abs(p.rotateZ) < 5).OrderBy(p => p.minx).ThenBy(p => p.miny);
+            var lines1 = topPartList.Where(p => Math.Abs(p.rotateZ) < 5 || Math.Abs(p.rotateZ - 360) < 5).OrderBy(p => p.minx).ThenBy(p => p.miny);
             // The 270 and 90 runs are ordered along Y, and the 0 and 180 runs along X, so First
             // and Last are the two ends of each run.
             var lines2 = topPartList.Where(p => Math.Abs(p.rotateZ - 270) < 5).OrderBy(p => p.miny).ThenBy(p => p.minx);
