@@ -91,7 +91,7 @@ namespace SystemCabinet2
                 {
                     // When a functor has doors, only the doors are drawn and its other parts and
                     // models are left out. The doors then hide the interior from the front.
-                    var parts = p.parts.Where(d => d.type == "swingDoorEntity" || d.type == "door_board" || d.type == "door_core");   // 把门放在家具前面
+                    var parts = p.parts.Where(d => d.type == "swingDoorEntity" || d.type == "slidingDoorEntity" || d.type == "door_board" || d.type == "door_core");   // 把门放在家具前面
                     if (parts.Count() > 0)
                     {
                         foreach (var p2 in parts)
