@@ -100,7 +100,7 @@ namespace SystemCabinet2{
 			 		if(p.type=="functor"){
 				 		// Inside a functor, only door-type children are drawn when any exist;
 				 		// otherwise every child part and model is drawn.
-				 		IEnumerable<Part> ds=p.parts.Where(d=>d.type=="swingDoorEntity"||d.type=="door_board"||p.type=="door_core");
+				 		IEnumerable<Part> ds=p.parts.Where(d=>d.type=="swingDoorEntity"||d.type=="door_board"||d.type=="door_core");
 				 		if(ds.Count()>0){
 							foreach(Part pp in ds){
 								CreatePerCabinetDoorStruct(xeB,pp,color);
