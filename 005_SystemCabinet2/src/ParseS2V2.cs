@@ -306,10 +306,10 @@ namespace SystemCabinet2
 
         private void CreatePerRoomCAD()
         {
-            // rooms and main_angs are cleared because the object can be reused across calls; angs
-            // is not cleared here, and entries already present keep their old lists.
+            // rooms, main_angs and angs are cleared because the object can be reused across calls.
             rooms.Clear();
             main_angs.Clear();
+            angs.Clear();
 
             curRoom = null;
             bool b = false;
