@@ -224,7 +224,7 @@ namespace Wardrobe2V2
                             j++;
                         }
                         //1-1)有子格子的,先排子格子再排自己
-                        if (p.type == "frame" && p.parts.Count > 0)
+                        else if (p.type == "frame" && p.parts.Count > 0)
                         {
                             // The frame takes the current number, and its first child unit gets
                             // the same number, because j is not advanced here.
@@ -279,7 +279,7 @@ namespace Wardrobe2V2
                             j++;
                         }
                         //1-1)有子格子的,先排子格子再排自己
-                        if (p.type == "frame" && p.parts.Count > 0)
+                        else if (p.type == "frame" && p.parts.Count > 0)
                         {
                             prj.parts[k].Index = j;
                             //取出所有格子
