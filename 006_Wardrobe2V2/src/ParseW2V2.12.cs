@@ -201,8 +201,8 @@ namespace Wardrobe2V2
 
             //当备注位于下方时偏移板件位置
             m_dDownY = 1500;
-            // This condition asks RemarkPos to equal both Down and Up at once.
-            if (cw_param.RemarkPos == (int)CommEnum.RemarkPos.Down && cw_param.RemarkPos == (int)CommEnum.RemarkPos.Up && RemarkX < RemarkY)
+            // The shift applies when remarks are placed below the plan.
+            if (cw_param.RemarkPos == (int)CommEnum.RemarkPos.Down && RemarkX < RemarkY)
             {
                 m_dDownY += RemarkY;
             }
