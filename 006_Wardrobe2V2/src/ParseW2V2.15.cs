@@ -83,9 +83,9 @@ namespace Wardrobe2V2
                         if (part.bb.isResetEdegs)
                         {
                             var lsm = MathFunc.GetPointsMinMax(pls);
-                            if (lsm[0].X < 0)
+                            if (lsm[1].X > 0)
                                 foreach (var pt in nls)
-                                    pt.Y = pt.Y - lsm[0].X;
+                                    pt.Y = pt.Y + lsm[1].X;
                             if (lsm[0].Y < 0)
                                 foreach (var pt in nls)
                                     pt.Z = pt.Z - lsm[0].Y;
