@@ -142,7 +142,7 @@ namespace Wardrobe2V2
                         {
                             CreateSlidingDoorVer(el2, p);
                         }
-                        if (p.ms.Count > 0)
+                        else if (p.ms.Count > 0)
                         {
                             foreach (Model m2 in p.ms)
                                CreateModelVer(el2, m2); 
