@@ -32,8 +32,8 @@ namespace Wardrobe2V2
                     || part.oldParent != null && part.oldParent.type == "frame"))
                 {
                     // Prefers parent when it is a frame and falls back to oldParent otherwise. If
-                    // parent is null this check throws even when oldParent is a frame.
-                    foreach (var d in ((Part)(part.parent.type == "frame" ? part.parent : part.oldParent)).parts.Where(pa => pa.type == "swingDoorEntity").ToList())
+                    // parent is null, oldParent is used.
+                    foreach (var d in ((Part)(part.parent != null && part.parent.type == "frame" ? part.parent : part.oldParent)).parts.Where(pa => pa.type == "swingDoorEntity").ToList())
                     {
                         // Works on a clone so the door's own min and max fields stay untouched.
                         var p = d.Clone();
