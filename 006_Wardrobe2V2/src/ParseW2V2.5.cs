@@ -131,11 +131,16 @@ namespace Wardrobe2V2
                         // under a parent at X 500 is dimensioned from X 600.
                         Entity pp = item.parent;
                         Part copyItem = item.Clone();
+                        bool included = false;
                         while (pp != null)
                         {
-                            copyItem.posX = pp.posX + copyItem.posX;
-                            copyItem.posY = pp.posY + copyItem.posY;
-                            copyItem.posZ = pp.posZ + copyItem.posZ;
+                            if (!included)
+                            {
+                                copyItem.posX = pp.posX + copyItem.posX;
+                                copyItem.posY = pp.posY + copyItem.posY;
+                                copyItem.posZ = pp.posZ + copyItem.posZ;
+                            }
+                            included = (pp.type == "frame" || pp.type == "unit") && pp.parent != null && pp.parent.type != "root";
                             pp = pp.parent;
                         }
                         pts = Maths.GetMaxMin(pts);
