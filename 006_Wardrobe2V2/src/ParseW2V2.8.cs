@@ -199,7 +199,7 @@ namespace Wardrobe2V2
             // Only parts facing the viewer, with rotateZ near 0, form the main cabinet row. They
             // are ordered by Index, so the first and last entries act as the leftmost and
             // rightmost cabinets in the side-panel checks.
-            part_root.parts = newPrj.parts.Where(p => p.RoomUID == curRoom.uid && Math.Abs(p.rotateZ) < 5)
+            part_root.parts = newPrj.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid) && Math.Abs(p.rotateZ) < 5)
                 .OrderBy(p => p.Index).ToList();
             part_root.type = "root";
 
@@ -225,10 +225,10 @@ namespace Wardrobe2V2
                 // Side panels turned to 90 degrees sit on the left wall and those at 270 degrees
                 // sit on the right. Each list is split by the same height threshold as the
                 // cabinets.
-                var part_leftMask = newPrj.parts.Where(p => p.RoomUID == curRoom.uid
+                var part_leftMask = newPrj.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid)
                     && Math.Abs(p.rotateZ - 90) < 5 && p.posZ < topHeight)
                 .OrderBy(p => p.Index).ToList();
-                var part_rightMask = newPrj.parts.Where(p => p.RoomUID == curRoom.uid
+                var part_rightMask = newPrj.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid)
                     && Math.Abs(p.rotateZ - 270) < 5 && p.posZ < topHeight)
                .OrderBy(p => p.Index).ToList();
                 #region 左侧有背板(Y)
@@ -381,10 +381,10 @@ namespace Wardrobe2V2
                 var part_right = partsToph[partsToph.Count - 1];
 
 
-                var part_leftMask = newPrj.parts.Where(p => p.RoomUID == curRoom.uid
+                var part_leftMask = newPrj.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid)
                     && Math.Abs(p.rotateZ - 90) < 5 && p.posZ >= topHeight)
                 .OrderBy(p => p.Index).ToList();
-                var part_rightMask = newPrj.parts.Where(p => p.RoomUID == curRoom.uid
+                var part_rightMask = newPrj.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid)
                     && Math.Abs(p.rotateZ - 270) < 5 && p.posZ >= topHeight)
                .OrderBy(p => p.Index).ToList();
                 #region 左侧有背板(Y)
