@@ -305,7 +305,7 @@ namespace Wardrobe2V2
             p1.posZ = 0;
             // Only front-facing parts of the room are grouped under a synthetic root at the
             // origin, and their parent is reset to it. Side parts are drawn separately below.
-            p1.parts = prj1.parts.Where(p => p.RoomUID == curRoom.uid && Math.Abs(p.rotateZ) < 5 ).ToList();
+            p1.parts = prj1.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid) && Math.Abs(p.rotateZ) < 5 ).ToList();
             p1.type = EntType.root.ToString();
             foreach (Part p in p1.parts)
             {
@@ -328,8 +328,8 @@ namespace Wardrobe2V2
                  Part p_right = parts0[parts0.Count - 1];
 
                 // Side parts of the lower band, those turned near 90 (left) and near 270 (right).
-                List<Part> parts_top_left = prj1.parts.Where(p => p.RoomUID == curRoom.uid && Math.Abs(p.rotateZ - 90) < 5 && p.posZ < topHeight).OrderBy(p => p.Index).ToList();
-                List<Part> parts_top_right = prj1.parts.Where(p => p.RoomUID == curRoom.uid && Math.Abs(p.rotateZ - 270) < 5 && p.posZ < topHeight).OrderBy(p => p.Index).ToList();
+                List<Part> parts_top_left = prj1.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid) && Math.Abs(p.rotateZ - 90) < 5 && p.posZ < topHeight).OrderBy(p => p.Index).ToList();
+                List<Part> parts_top_right = prj1.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid) && Math.Abs(p.rotateZ - 270) < 5 && p.posZ < topHeight).OrderBy(p => p.Index).ToList();
 
                 if (parts_top_left.Count > 0)
                 {
@@ -490,8 +490,8 @@ namespace Wardrobe2V2
                 Part p_right = parts1[parts1.Count - 1];
 
                 // Same test for the upper row, but with side parts at or above the split height.
-                List<Part> parts_top_left = prj1.parts.Where(p => p.RoomUID == curRoom.uid && Math.Abs(p.rotateZ - 90) < 5 && p.posZ >= topHeight).OrderBy(p => p.Index).ToList();
-                List<Part> parts_top_right = prj1.parts.Where(p => p.RoomUID == curRoom.uid && Math.Abs(p.rotateZ - 270) < 5 && p.posZ >= topHeight).OrderBy(p => p.Index).ToList();
+                List<Part> parts_top_left = prj1.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid) && Math.Abs(p.rotateZ - 90) < 5 && p.posZ >= topHeight).OrderBy(p => p.Index).ToList();
+                List<Part> parts_top_right = prj1.parts.Where(p => (null == curRoom || p.RoomUID == curRoom.uid) && Math.Abs(p.rotateZ - 270) < 5 && p.posZ >= topHeight).OrderBy(p => p.Index).ToList();
 
                 if (parts_top_left.Count > 0)
                 {
