@@ -241,6 +241,13 @@ namespace Wardrobe2V2
             rooms.Clear();   //可能因为修改衣柜使指针发生变化
             //房间对应主线角度
             main_angs.Clear();
+            angs.Clear();
+            room_slingdds.Clear();
+            room_swingdds.Clear();
+            hasTopWardrobeList.Clear();
+            hasBottomWardrobeList.Clear();
+            bottomHeightList.Clear();
+            verPlaneHeightList.Clear();
             curRoom = null;         //如果没不存在房间，可能主背板的UID为空
 
             bool bFind = false;
@@ -529,6 +536,7 @@ namespace Wardrobe2V2
                 foreach (double angle in m_AngleList)
                 {
                     bDone = true;
+                    prj_temp = (ProjectV2)prj.Clone();
                     foreach (Part p in prj_temp.parts)
                     {
                         if (curRoom == null || p.RoomUID == curRoom.uid)
@@ -641,7 +649,7 @@ namespace Wardrobe2V2
                 {
                     if (curRoom == null || p.RoomUID == curRoom.uid)
                     {
-                        IList<Point2d> p2s = MathFunc.RotateLengthWidthMinMax(p.width, p.depth, p.rotateZ);
+                        IList<Point2d> p2s = MathFunc.RotateLengthWidthMinMax(p.width, p.depth, p.rotateZ * Math.PI / 180);
 
                         if (bDone)
                         {
