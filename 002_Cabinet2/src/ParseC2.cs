@@ -152,6 +152,10 @@ namespace Cabinet2
                     {
                         p.rotateZ += 360;
                     }
+                    else if (p.rotateZ >= 360)
+                    {
+                        p.rotateZ -= 360;
+                    }
                 }
                 //小部件
                 int j, k;

@@ -224,6 +224,10 @@ namespace SystemCabinet2
                     {
                         part.rotateZ += 360;
                     }
+                    else if (part.rotateZ >= 360)
+                    {
+                        part.rotateZ -= 360;
+                    }
                 }
 
                 //旋转线

@@ -69,6 +69,7 @@ namespace Wardrobe2V2
                     // rotateZ is kept in [0, 360) so the 0/90/180/270 checks further down can
                     // match. For example, 30 - 90 = -60 becomes 300.
                     if (part.rotateZ < 0) part.rotateZ += 360;
+                    if (part.rotateZ >= 360) part.rotateZ -= 360;
                 }
 
                 // Lines, tables and rooms are rotated for every room, not just curRoom. Parts skip

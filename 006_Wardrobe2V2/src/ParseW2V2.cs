@@ -168,6 +168,10 @@ namespace Wardrobe2V2
                     {
                         p.rotateZ = p.rotateZ + 360;
                     }
+                    else if (p.rotateZ >= 360)
+                    {
+                        p.rotateZ = p.rotateZ - 360;
+                    }
                 }
                 int i = 0, j = 0;
                 foreach (LineData ld in prj.lines)
