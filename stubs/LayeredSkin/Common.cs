@@ -134,7 +134,7 @@ namespace LayeredSkin.Efforts
 
 namespace LayeredSkin.Gdip
 {
-    // Only named in a using (SettingForm.2.cs); nothing of it is used.
+    // Only named in a using (SettingForm.CadParams.cs); nothing of it is used.
     internal static class GdipNamespace
     {
     }
