@@ -1,4 +1,4 @@
-// Stand-in for AutoCAD with its cadout add-in: the other side of CadForm (001_evvaRen/src/CadForm.cs),
+// Stand-in for AutoCAD with its cadout add-in: the other side of CadForm (evvaRen/src/CadForm.cs),
 // talking through the shared memory "LV_CAD" (Comm.CADFileTran) and window messages.
 // At start it writes its window handle as hCADWnd and posts WM_TurnToDoc code 1 to hWnd; on
 // WM_TurnToCAD it saves ft.Content as a drawing file (code 0); on WM_GetToCADSize it writes ft.DwgSize
