@@ -18,346 +18,346 @@ namespace SystemCabinet2
 		/// </summary>
 		private void CreatePerAngleVer(double ang)
 		{
-			IEnumerable<Part> list = from p in this.prj.parts
+			IEnumerable<Part> wallParts = from p in this.prj.parts
 			where p.RoomUID == this.curRoom.uid && Math.Abs(p.rotateZ - ang) < 5.0
 			select p;
 			// A wall direction with no parts produces nothing and leaves startY unchanged, so the
 			// next view starts at the same height.
-			if (list.Count<Part>() == 0)
+			if (wallParts.Count() == 0)
 			{
 				return;
 			}
-			IList<Part> list2 = new List<Part>();
-			int num = 0;
-			int index = 0;
-			IEnumerable<LineData> enumerable = from l in this.prj.lines
+			IList<Part> viewParts = new List<Part>();
+			int i = 0;
+			int j = 0;
+			IEnumerable<LineData> roomLines = from l in this.prj.lines
 			where l.RoomUID == this.curRoom.uid
 			select l;
-			IList<LineData> list3 = new List<LineData>();
+			IList<LineData> viewLines = new List<LineData>();
 			// Rotating by -ang turns this wall to face the default direction, so X runs along the
 			// wall in the view. Angles within 5 degrees of zero are taken as already aligned and
 			// only cloned.
 			if (Math.Abs(ang) > 5.0)
 			{
-				foreach (Part part in list)
+				foreach (Part part in wallParts)
 				{
-					Part part2 = part.Clone();
-					Point3d rotatePoint = MathFunc.GetRotatePoint(Point3d.Origin, new Point3d(part2.posX, part2.posY, 0.0), -ang * 3.141592653589793 / 180.0);
-					part2.posX = rotatePoint.X;
-					part2.posY = rotatePoint.Y;
+					Part copy = part.Clone();
+					Point3d rotatePoint = MathFunc.GetRotatePoint(Point3d.Origin, new Point3d(copy.posX, copy.posY, 0.0), -ang * Math.PI / 180.0);
+					copy.posX = rotatePoint.X;
+					copy.posY = rotatePoint.Y;
 					// Part rotation becomes relative to the wall, e.g. rotateZ 95 on a 90 wall
 					// becomes 5.
-					part2.rotateZ = genfunc.CalcAngle(part2.rotateZ - ang);
-					list2.Add(part2);
+					copy.rotateZ = genfunc.CalcAngle(copy.rotateZ - ang);
+					viewParts.Add(copy);
 				}
-				foreach (LineData lineData in enumerable)
+				foreach (LineData lineData in roomLines)
 				{
-					LineData lineData2 = lineData.Clone();
-					for (num = 0; num < lineData2.paths.Count; num++)
+					LineData lineCopy = lineData.Clone();
+					for (i = 0; i < lineCopy.paths.Count; i++)
 					{
-						for (index = 0; index < lineData2.paths[num].pts.Count; index++)
+						for (j = 0; j < lineCopy.paths[i].pts.Count; j++)
 						{
-							lineData2.paths[num].pts[index] = MathFunc.RotatePoint(lineData2.paths[num].pts[index], -ang * 3.141592653589793 / 180.0);
+							lineCopy.paths[i].pts[j] = MathFunc.RotatePoint(lineCopy.paths[i].pts[j], -ang * Math.PI / 180.0);
 						}
 					}
-					for (num = 0; num < lineData2.profile.Count; num++)
+					for (i = 0; i < lineCopy.profile.Count; i++)
 					{
-						lineData2.profile[num] = MathFunc.RotatePoint(lineData2.profile[num], -ang * 3.141592653589793 / 180.0);
+						lineCopy.profile[i] = MathFunc.RotatePoint(lineCopy.profile[i], -ang * Math.PI / 180.0);
 					}
-					list3.Add(lineData2);
+					viewLines.Add(lineCopy);
 				}
 			}
 			else
 			{
-				foreach (Part part3 in list)
+				foreach (Part part in wallParts)
 				{
-					Part part4 = part3.Clone();
-					list2.Add(part4);
+					Part copy = part.Clone();
+					viewParts.Add(copy);
 				}
-				foreach (LineData lineData3 in enumerable)
+				foreach (LineData line in roomLines)
 				{
-					LineData lineData4 = lineData3.Clone();
-					list3.Add(lineData4);
+					LineData lineCopy = line.Clone();
+					viewLines.Add(lineCopy);
 				}
 			}
-			double num2 = 0.0;
-			double num3 = 0.0;
-			double num4 = 0.0;
-			double num5 = 0.0;
-			double num6 = 0.0;
+			double minX = 0.0;
+			double maxX = 0.0;
+			double minZ = 0.0;
+			double maxZ = 0.0;
+			double margin = 0.0;
 			int minxNum = 0;
 			int maxxNum = 0;
 			int minyNum = 0;
 			int maxyNum = 0;
-			// The first part seeds the extents. num2/num3 hold min/max X, num4/num5 min/max Z, and
+			// The first part seeds the extents. minX/maxX hold min/max X, minZ/maxZ min/max Z, and
 			// the *Num variables keep the Index of the part that set each bound.
-			bool flag = true;
-			foreach (Part part5 in list2)
+			bool first = true;
+			foreach (Part part in viewParts)
 			{
-				IList<Point2d> list4 = MathFunc.RotateLengthWidthMinMax(part5.width, part5.depth, part5.rotateZ * 3.141592653589793 / 180.0);
-				part5.minx = part5.posX + list4[0].X;
-				part5.miny = part5.posY + list4[0].Y;
-				part5.maxx = part5.posX + list4[1].X;
-				part5.maxy = part5.posY + list4[1].Y;
-				part5.minz = part5.posZ;
-				part5.maxz = part5.posZ + part5.height;
-				if (flag)
+				IList<Point2d> footprint = MathFunc.RotateLengthWidthMinMax(part.width, part.depth, part.rotateZ * Math.PI / 180.0);
+				part.minx = part.posX + footprint[0].X;
+				part.miny = part.posY + footprint[0].Y;
+				part.maxx = part.posX + footprint[1].X;
+				part.maxy = part.posY + footprint[1].Y;
+				part.minz = part.posZ;
+				part.maxz = part.posZ + part.height;
+				if (first)
 				{
-					flag = false;
-					num2 = part5.posX + list4[0].X;
-					num4 = part5.minz;
-					num3 = part5.posX + list4[1].X;
-					num5 = part5.maxz;
-					minxNum = part5.Index;
-					maxxNum = part5.Index;
-					minyNum = part5.Index;
-					maxyNum = part5.Index;
-					// num6 is the largest footprint depth plus height. Only the seed adds a 1000
+					first = false;
+					minX = part.posX + footprint[0].X;
+					minZ = part.minz;
+					maxX = part.posX + footprint[1].X;
+					maxZ = part.maxz;
+					minxNum = part.Index;
+					maxxNum = part.Index;
+					minyNum = part.Index;
+					maxyNum = part.Index;
+					// margin is the largest footprint depth plus height. Only the seed adds a 1000
 					// margin, which survives unless a later part alone exceeds it.
-					num6 = list4[1].Y - list4[0].Y + part5.height + 1000.0;
+					margin = footprint[1].Y - footprint[0].Y + part.height + 1000.0;
 				}
 				else
 				{
-					if (num2 > part5.posX + list4[0].X)
+					if (minX > part.posX + footprint[0].X)
 					{
-						num2 = part5.posX + list4[0].X;
-						minxNum = part5.Index;
+						minX = part.posX + footprint[0].X;
+						minxNum = part.Index;
 					}
-					if (num3 < part5.posX + list4[1].X)
+					if (maxX < part.posX + footprint[1].X)
 					{
-						num3 = part5.posX + list4[1].X;
-						maxxNum = part5.Index;
+						maxX = part.posX + footprint[1].X;
+						maxxNum = part.Index;
 					}
-					if (num4 > part5.minz)
+					if (minZ > part.minz)
 					{
-						num4 = part5.minz;
-						minyNum = part5.Index;
+						minZ = part.minz;
+						minyNum = part.Index;
 					}
-					if (num5 < part5.maxz)
+					if (maxZ < part.maxz)
 					{
-						num5 = part5.maxz;
-						maxyNum = part5.Index;
+						maxZ = part.maxz;
+						maxyNum = part.Index;
 					}
-					if (num6 < list4[1].Y - list4[0].Y + part5.height)
+					if (margin < footprint[1].Y - footprint[0].Y + part.height)
 					{
-						num6 = list4[1].Y - list4[0].Y + part5.height;
+						margin = footprint[1].Y - footprint[0].Y + part.height;
 					}
 				}
 			}
-			IList<Point2d> list5 = new List<Point2d>();
-			IList<Point2d> list6 = new List<Point2d>();
-			foreach (LineData lineData5 in list3)
+			IList<Point2d> sectionBox = new List<Point2d>();
+			IList<Point2d> hatch = new List<Point2d>();
+			foreach (LineData line in viewLines)
 			{
 				// Mouldings with a section of at least 3 points and a path widen the vertical
 				// range. Their X is not counted, so they never move the left or right edge.
-				if (lineData5.section.Count >= 3 && lineData5.paths.Count != 0)
+				if (line.section.Count >= 3 && line.paths.Count != 0)
 				{
-					list5 = MathFunc.GetPointsMinMax(lineData5.section);
-					if (lineData5.pathZ + list5[0].Y < num4)
+					sectionBox = MathFunc.GetPointsMinMax(line.section);
+					if (line.pathZ + sectionBox[0].Y < minZ)
 					{
-						num4 = lineData5.pathZ + list5[0].Y;
+						minZ = line.pathZ + sectionBox[0].Y;
 					}
-					if (lineData5.pathZ + list5[1].Y > num5)
+					if (line.pathZ + sectionBox[1].Y > maxZ)
 					{
-						num5 = lineData5.pathZ + list5[1].Y;
+						maxZ = line.pathZ + sectionBox[1].Y;
 					}
 				}
 			}
 			this.startX = 0.0;
 			// Each view is stacked below the previous one by its height plus depth margin, e.g. Z
-			// range 0..2400 with num6 3000 moves startY down 5400.
-			this.startY -= num5 - num4 + num6;
-			foreach (Part part6 in list2)
+			// range 0..2400 with margin 3000 moves startY down 5400.
+			this.startY -= maxZ - minZ + margin;
+			foreach (Part part in viewParts)
 			{
-				Entity entity = part6;
-				// Shifting by num2 and num4 puts the leftmost part edge at startX and the lowest
+				Entity entity = part;
+				// Shifting by minX and minZ puts the leftmost part edge at startX and the lowest
 				// point at startY.
-				entity.posX = entity.posX - num2 + this.startX;
-				entity.posZ = entity.posZ - num4 + this.startY;
-				entity.minx = entity.minx - num2 + this.startX;
-				entity.maxx = entity.maxx - num2 + this.startX;
-				entity.minz = entity.minz - num4 + this.startY;
-				entity.maxz = entity.maxz - num4 + this.startY;
+				entity.posX = entity.posX - minX + this.startX;
+				entity.posZ = entity.posZ - minZ + this.startY;
+				entity.minx = entity.minx - minX + this.startX;
+				entity.maxx = entity.maxx - minX + this.startX;
+				entity.minz = entity.minz - minZ + this.startY;
+				entity.maxz = entity.maxz - minZ + this.startY;
 			}
-			foreach (LineData lineData6 in list3)
+			foreach (LineData line in viewLines)
 			{
-				for (num = 0; num < lineData6.paths.Count; num++)
+				for (i = 0; i < line.paths.Count; i++)
 				{
-					for (index = 0; index < lineData6.paths[num].pts.Count; index++)
+					for (j = 0; j < line.paths[i].pts.Count; j++)
 					{
-						lineData6.paths[num].pts[index].X = lineData6.paths[num].pts[index].X - num2 + this.startX;
+						line.paths[i].pts[j].X = line.paths[i].pts[j].X - minX + this.startX;
 					}
 				}
-				for (num = 0; num < lineData6.profile.Count; num++)
+				for (i = 0; i < line.profile.Count; i++)
 				{
-					lineData6.profile[num].X = lineData6.profile[num].X - num2 + this.startX;
+					line.profile[i].X = line.profile[i].X - minX + this.startX;
 				}
-				lineData6.pathZ = lineData6.pathZ - num4 + this.startY;
+				line.pathZ = line.pathZ - minZ + this.startY;
 			}
 			// The bounds are re-read from the parts that set them, now in shifted coordinates. A
-			// lower Z that came only from a moulding is lost here and num4 returns to that part's
+			// lower Z that came only from a moulding is lost here and minZ returns to that part's
 			// minz. The lookup assumes Index is unique within the view.
-			num2 = list2.ToList<Part>().Where(delegate(Part p)
+			minX = viewParts.ToList().Where(delegate(Part p)
 			{
 				return p.Index == minxNum;
-			}).ToList<Part>()[0].minx;
-			num3 = list2.ToList<Part>().Where(delegate(Part p)
+			}).ToList()[0].minx;
+			maxX = viewParts.ToList().Where(delegate(Part p)
 			{
 				return p.Index == maxxNum;
-			}).ToList<Part>()[0].maxx;
-			num4 = list2.ToList<Part>().Where(delegate(Part p)
+			}).ToList()[0].maxx;
+			minZ = viewParts.ToList().Where(delegate(Part p)
 			{
 				return p.Index == minyNum;
-			}).ToList<Part>()[0].minz;
-			num5 = list2.ToList<Part>().Where(delegate(Part p)
+			}).ToList()[0].minz;
+			maxZ = viewParts.ToList().Where(delegate(Part p)
 			{
 				return p.Index == maxyNum;
-			}).ToList<Part>()[0].maxz;
-			foreach (Part part7 in list2)
+			}).ToList()[0].maxz;
+			foreach (Part part in viewParts)
 			{
-				Part part8 = part7.Clone();
+				Part copy = part.Clone();
 				// Tatami parts get no number label, but they are still drawn.
-				if (part8.classify != "Tatami")
+				if (copy.classify != "Tatami")
 				{
-					CommOutput.AddTextC(this.xe_out, part7.Index.ToString(), "0, 0, 0", "三维家文字", (double)this.cw_param.NoFontSize, 0.0, CommOutput.ToPoint3dStr((part7.minx + part7.maxx) / 2.0, (part7.minz + part7.maxz) / 2.0, 0.0), "", "", this.cw_param.NoFontColor, "LV-2D");
-					CommOutput.AddCircle(this.xe_out, "0, 0, 0", (double)(this.cw_param.NoFontSize + 10), CommOutput.ToPoint3dStr((part7.minx + part7.maxx) / 2.0, (part7.minz + part7.maxz) / 2.0, 0.0), "", "", this.cw_param.NoFontColor, "LV-2D");
+					CommOutput.AddTextC(this.xe_out, part.Index.ToString(), "0, 0, 0", "三维家文字", this.cw_param.NoFontSize, 0.0, CommOutput.ToPoint3dStr((part.minx + part.maxx) / 2.0, (part.minz + part.maxz) / 2.0, 0.0), "", "", this.cw_param.NoFontColor, "LV-2D");
+					CommOutput.AddCircle(this.xe_out, "0, 0, 0", this.cw_param.NoFontSize + 10, CommOutput.ToPoint3dStr((part.minx + part.maxx) / 2.0, (part.minz + part.maxz) / 2.0, 0.0), "", "", this.cw_param.NoFontColor, "LV-2D");
 				}
-				this.CreateCabinetVer(this.xe_out, part8, "");
+				this.CreateCabinetVer(this.xe_out, copy, "");
 			}
-			// num7 is the spacing between dimension levels, offset 150 from the geometry. Overall
+			// levelSpacing is the spacing between dimension levels, offset 150 from the geometry. Overall
 			// height is dimensioned on the left, overall width below.
-			double num7 = 150.0;
-			List<DimLevelDef> list7 = new List<DimLevelDef>();
-			List<DimLevelDef> list8 = new List<DimLevelDef>();
-			Point3d point3d = new Point3d(num2, num4, 0.0);
-			Point3d point3d2 = new Point3d(num2, num5, 0.0);
-			new DimLevelDef(point3d, point3d2).AddListEx(list7);
-			point3d = new Point3d(num2, num4, 0.0);
-			point3d2 = new Point3d(num3, num4, 0.0);
-			new DimLevelDef(point3d, point3d2).AddListEx(list8);
-			// These overall dims are emitted now. list7 and list8 are kept and emitted again at
-			// the end, together with the moulding dims added to list7.
-			DimLevelDef.SetDimLevel(list7);
-			foreach (DimLevelDef dimLevelDef in list7)
+			double levelSpacing = 150.0;
+			List<DimLevelDef> leftDims = new List<DimLevelDef>();
+			List<DimLevelDef> bottomDims = new List<DimLevelDef>();
+			Point3d start = new Point3d(minX, minZ, 0.0);
+			Point3d end = new Point3d(minX, maxZ, 0.0);
+			new DimLevelDef(start, end).AddListEx(leftDims);
+			start = new Point3d(minX, minZ, 0.0);
+			end = new Point3d(maxX, minZ, 0.0);
+			new DimLevelDef(start, end).AddListEx(bottomDims);
+			// These overall dims are emitted now. leftDims and bottomDims are kept and emitted again at
+			// the end, together with the moulding dims added to leftDims.
+			DimLevelDef.SetDimLevel(leftDims);
+			foreach (DimLevelDef dim in leftDims)
 			{
-				Point3d point3d3 = new Point3d(dimLevelDef.StartPoint.X - 150.0 - num7 * (double)dimLevelDef.Level, dimLevelDef.StartPoint.Y, 0.0);
-				CommOutput.AddDim(this.xe_out, Math.Round(dimLevelDef.Length, 0).ToString(), CommOutput.ToPoint3dStr(dimLevelDef.StartPoint), CommOutput.ToPoint3dStr(dimLevelDef.EndPoint), CommOutput.ToPoint3dStr(point3d3), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
+				Point3d textPoint = new Point3d(dim.StartPoint.X - 150.0 - levelSpacing * dim.Level, dim.StartPoint.Y, 0.0);
+				CommOutput.AddDim(this.xe_out, Math.Round(dim.Length, 0).ToString(), CommOutput.ToPoint3dStr(dim.StartPoint), CommOutput.ToPoint3dStr(dim.EndPoint), CommOutput.ToPoint3dStr(textPoint), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
 			}
-			DimLevelDef.SetDimLevel(list8);
-			foreach (DimLevelDef dimLevelDef2 in list8)
+			DimLevelDef.SetDimLevel(bottomDims);
+			foreach (DimLevelDef dim in bottomDims)
 			{
-				Point3d point3d4 = new Point3d(dimLevelDef2.StartPoint.X, dimLevelDef2.StartPoint.Y - 150.0 - num7 * (double)dimLevelDef2.Level, 0.0);
-				CommOutput.AddDim(this.xe_out, Math.Round(dimLevelDef2.Length, 0).ToString(), CommOutput.ToPoint3dStr(dimLevelDef2.StartPoint), CommOutput.ToPoint3dStr(dimLevelDef2.EndPoint), CommOutput.ToPoint3dStr(point3d4), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
+				Point3d textPoint = new Point3d(dim.StartPoint.X, dim.StartPoint.Y - 150.0 - levelSpacing * dim.Level, 0.0);
+				CommOutput.AddDim(this.xe_out, Math.Round(dim.Length, 0).ToString(), CommOutput.ToPoint3dStr(dim.StartPoint), CommOutput.ToPoint3dStr(dim.EndPoint), CommOutput.ToPoint3dStr(textPoint), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
 			}
 			if (this.m_AngleList.Count > 1)
 			{
-				string text = "A";
+				string letter = "A";
 				// The label letter comes from the wall angle plus the main room angle, normalised
 				// into 0..360: 90→D, 180→C, 270→B, and anything else→A. Letters appear only when
 				// the room has more than one direction.
-				double num8 = ang + this.m_dMainAngle;
-				if (num8 < 0.0)
+				double wallAngle = ang + this.m_dMainAngle;
+				if (wallAngle < 0.0)
 				{
-					num8 += 360.0;
+					wallAngle += 360.0;
 				}
-				if (Math.Abs(num8 - 90.0) < 5.0)
+				if (Math.Abs(wallAngle - 90.0) < 5.0)
 				{
-					text = "D";
+					letter = "D";
 				}
-				else if (Math.Abs(num8 - 180.0) < 5.0)
+				else if (Math.Abs(wallAngle - 180.0) < 5.0)
 				{
-					text = "C";
+					letter = "C";
 				}
-				else if (Math.Abs(num8 - 270.0) < 5.0)
+				else if (Math.Abs(wallAngle - 270.0) < 5.0)
 				{
-					text = "B";
+					letter = "B";
 				}
-				CommOutput.AddTextC(this.xe_out, text + "向柜体立面图", "", "三维家文字", 180.0, 0.0, CommOutput.ToPoint3dStr((num3 + num2) / 2.0, num4 - 150.0 - 200.0, 0.0), "", "", "", "LV-2D");
+				CommOutput.AddTextC(this.xe_out, letter + "向柜体立面图", "", "三维家文字", 180.0, 0.0, CommOutput.ToPoint3dStr((maxX + minX) / 2.0, minZ - 150.0 - 200.0, 0.0), "", "", "", "LV-2D");
 			}
 			else
 			{
-				CommOutput.AddTextC(this.xe_out, "柜体立面图", "", "三维家文字", 180.0, 0.0, CommOutput.ToPoint3dStr((num3 + num2) / 2.0, num4 - 150.0 - 200.0, 0.0), "", "", "", "LV-2D");
+				CommOutput.AddTextC(this.xe_out, "柜体立面图", "", "三维家文字", 180.0, 0.0, CommOutput.ToPoint3dStr((maxX + minX) / 2.0, minZ - 150.0 - 200.0, 0.0), "", "", "", "LV-2D");
 			}
-			IList<Point2d> list9 = new List<Point2d>();
-			list6 = new List<Point2d>();
-			foreach (LineData lineData7 in list3)
+			IList<Point2d> pathBox = new List<Point2d>();
+			hatch = new List<Point2d>();
+			foreach (LineData line in viewLines)
 			{
-				if (lineData7.section.Count >= 3 && lineData7.paths.Count != 0)
+				if (line.section.Count >= 3 && line.paths.Count != 0)
 				{
-					list5 = MathFunc.GetPointsMinMax(lineData7.section);
-					foreach (Path path in lineData7.paths)
+					sectionBox = MathFunc.GetPointsMinMax(line.section);
+					foreach (Path path in line.paths)
 					{
 						if (path.pts.Count >= 2)
 						{
-							list9 = MathFunc.GetPointsMinMax(path.pts);
+							pathBox = MathFunc.GetPointsMinMax(path.pts);
 							// Moulding path extents are clipped to the cabinet width, so hatches
 							// never run past the outer parts.
-							if (list9[0].X < num2)
+							if (pathBox[0].X < minX)
 							{
-								list9[0].X = num2;
+								pathBox[0].X = minX;
 							}
-							if (list9[1].X > num3)
+							if (pathBox[1].X > maxX)
 							{
-								list9[1].X = num3;
+								pathBox[1].X = maxX;
 							}
 							// A section with negative X gets a slanted quad, with the top edge
 							// shifted by the overhang. Otherwise the hatch is a plain rectangle of
 							// clipped path length by section height, placed at the path's start X
 							// and pathZ.
-							if (list5[0].X < 0.0)
+							if (sectionBox[0].X < 0.0)
 							{
-								list6.Clear();
-								list6.Add(new Point2d(0.0, list5[0].Y));
-								list6.Add(new Point2d(list9[1].X - list9[0].X, list5[0].Y));
-								list6.Add(new Point2d(list9[1].X - list9[0].X - list5[0].X, list5[1].Y));
-								list6.Add(new Point2d(list5[0].X, list5[1].Y));
-								CommOutput.AddHatch(this.xe_out, CommOutput.ToPoint2dListStr(list6), "ANSI31", 20.0, 0.0, CommOutput.ToPoint3dStr(list9[0].X, lineData7.pathZ, 0.0), lineData7.type, "线型", "0,0,255", "LV-2D");
-								point3d = new Point3d(num2, list5[0].Y + lineData7.pathZ, 0.0);
-								point3d2 = new Point3d(num2, list5[1].Y + lineData7.pathZ, 0.0);
+								hatch.Clear();
+								hatch.Add(new Point2d(0.0, sectionBox[0].Y));
+								hatch.Add(new Point2d(pathBox[1].X - pathBox[0].X, sectionBox[0].Y));
+								hatch.Add(new Point2d(pathBox[1].X - pathBox[0].X - sectionBox[0].X, sectionBox[1].Y));
+								hatch.Add(new Point2d(sectionBox[0].X, sectionBox[1].Y));
+								CommOutput.AddHatch(this.xe_out, CommOutput.ToPoint2dListStr(hatch), "ANSI31", 20.0, 0.0, CommOutput.ToPoint3dStr(pathBox[0].X, line.pathZ, 0.0), line.type, "线型", "0,0,255", "LV-2D");
+								start = new Point3d(minX, sectionBox[0].Y + line.pathZ, 0.0);
+								end = new Point3d(minX, sectionBox[1].Y + line.pathZ, 0.0);
 								// Each moulding adds a height dim on the left edge at level 0.
 								// SetDimLevel below restacks it with the overall dim.
-								new DimLevelDef(point3d, point3d2, Math.Abs(list5[0].Y - list5[1].Y), 0, false).AddListEx(list7);
+								new DimLevelDef(start, end, Math.Abs(sectionBox[0].Y - sectionBox[1].Y), 0, false).AddListEx(leftDims);
 							}
 							else
 							{
-								list6.Clear();
-								list6.Add(new Point2d(0.0, list5[0].Y));
-								list6.Add(new Point2d(list9[1].X - list9[0].X, list5[0].Y));
-								list6.Add(new Point2d(list9[1].X - list9[0].X, list5[1].Y));
-								list6.Add(new Point2d(0.0, list5[1].Y));
-								CommOutput.AddHatch(this.xe_out, CommOutput.ToPoint2dListStr(list6), "ANSI31", 20.0, 0.0, CommOutput.ToPoint3dStr(list9[0].X, lineData7.pathZ, 0.0), lineData7.type, "线型", "0,0,255", "LV-2D");
-								point3d = new Point3d(num2, list5[0].Y + lineData7.pathZ, 0.0);
-								point3d2 = new Point3d(num2, list5[1].Y + lineData7.pathZ, 0.0);
-								new DimLevelDef(point3d, point3d2, Math.Abs(list5[0].Y - list5[1].Y), 0, false).AddListEx(list7);
+								hatch.Clear();
+								hatch.Add(new Point2d(0.0, sectionBox[0].Y));
+								hatch.Add(new Point2d(pathBox[1].X - pathBox[0].X, sectionBox[0].Y));
+								hatch.Add(new Point2d(pathBox[1].X - pathBox[0].X, sectionBox[1].Y));
+								hatch.Add(new Point2d(0.0, sectionBox[1].Y));
+								CommOutput.AddHatch(this.xe_out, CommOutput.ToPoint2dListStr(hatch), "ANSI31", 20.0, 0.0, CommOutput.ToPoint3dStr(pathBox[0].X, line.pathZ, 0.0), line.type, "线型", "0,0,255", "LV-2D");
+								start = new Point3d(minX, sectionBox[0].Y + line.pathZ, 0.0);
+								end = new Point3d(minX, sectionBox[1].Y + line.pathZ, 0.0);
+								new DimLevelDef(start, end, Math.Abs(sectionBox[0].Y - sectionBox[1].Y), 0, false).AddListEx(leftDims);
 							}
 						}
 					}
 				}
 			}
-			if (list7.Count > 0)
+			if (leftDims.Count > 0)
 			{
-				DimLevelDef.SetDimLevel(list7);
-				foreach (DimLevelDef dimLevelDef3 in list7)
+				DimLevelDef.SetDimLevel(leftDims);
+				foreach (DimLevelDef dim in leftDims)
 				{
-					Point3d point3d5 = new Point3d(dimLevelDef3.StartPoint.X - 150.0 - num7 * (double)dimLevelDef3.Level, dimLevelDef3.StartPoint.Y, 0.0);
-					CommOutput.AddDim(this.xe_out, Math.Round(dimLevelDef3.Length, 0).ToString(), CommOutput.ToPoint3dStr(dimLevelDef3.StartPoint), CommOutput.ToPoint3dStr(dimLevelDef3.EndPoint), CommOutput.ToPoint3dStr(point3d5), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
+					Point3d textPoint = new Point3d(dim.StartPoint.X - 150.0 - levelSpacing * dim.Level, dim.StartPoint.Y, 0.0);
+					CommOutput.AddDim(this.xe_out, Math.Round(dim.Length, 0).ToString(), CommOutput.ToPoint3dStr(dim.StartPoint), CommOutput.ToPoint3dStr(dim.EndPoint), CommOutput.ToPoint3dStr(textPoint), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
 				}
 			}
-			if (list8.Count > 0)
+			if (bottomDims.Count > 0)
 			{
-				DimLevelDef.SetDimLevel(list8);
-				foreach (DimLevelDef dimLevelDef4 in list8)
+				DimLevelDef.SetDimLevel(bottomDims);
+				foreach (DimLevelDef dim in bottomDims)
 				{
-					Point3d point3d6 = new Point3d(dimLevelDef4.StartPoint.X, dimLevelDef4.StartPoint.Y - 150.0 - num7 * (double)dimLevelDef4.Level, 0.0);
-					CommOutput.AddDim(this.xe_out, Math.Round(dimLevelDef4.Length, 0).ToString(), CommOutput.ToPoint3dStr(dimLevelDef4.StartPoint), CommOutput.ToPoint3dStr(dimLevelDef4.EndPoint), CommOutput.ToPoint3dStr(point3d6), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
+					Point3d textPoint = new Point3d(dim.StartPoint.X, dim.StartPoint.Y - 150.0 - levelSpacing * dim.Level, 0.0);
+					CommOutput.AddDim(this.xe_out, Math.Round(dim.Length, 0).ToString(), CommOutput.ToPoint3dStr(dim.StartPoint), CommOutput.ToPoint3dStr(dim.EndPoint), CommOutput.ToPoint3dStr(textPoint), "3vjia-s", 0.0, "", "", "", "0,0,255", "LV-2D");
 				}
 			}
 			// Parts are sorted by Index so the details follow label order. The detail block starts
 			// 1000 to the right of the view.
-			list2 = list2.OrderBy((Part p) => p.Index).ToList<Part>();
-			double num9 = this.startX + num3 + 1000.0;
-			double num10 = this.startY;
-			this.CreateCabinetDetail(list2, ref num9, ref num10);
+			viewParts = viewParts.OrderBy((Part p) => p.Index).ToList();
+			double detailX = this.startX + maxX + 1000.0;
+			double detailY = this.startY;
+			this.CreateCabinetDetail(viewParts, ref detailX, ref detailY);
 			// A further 2000 gap is left before the next direction's view.
 			this.startY -= 2000.0;
 		}
