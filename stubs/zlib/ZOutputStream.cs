@@ -12,21 +12,21 @@ namespace zlib
     /// </summary>
     public class ZOutputStream : Stream
     {
-        readonly Stream out_Renamed;
+        readonly Stream output;
         readonly Inflater inflater;
         readonly Deflater deflater;
         readonly byte[] buf = new byte[4096];
         bool closed;
 
-        public ZOutputStream(Stream out_Renamed)
+        public ZOutputStream(Stream output)
         {
-            this.out_Renamed = out_Renamed;
+            this.output = output;
             inflater = new Inflater(false);
         }
 
-        public ZOutputStream(Stream out_Renamed, int level)
+        public ZOutputStream(Stream output, int level)
         {
-            this.out_Renamed = out_Renamed;
+            this.output = output;
             deflater = new Deflater(level, false);
         }
 
@@ -39,7 +39,7 @@ namespace zlib
                 int n;
                 while (!inflater.IsFinished && (n = inflater.Inflate(buf)) > 0)
                 {
-                    out_Renamed.Write(buf, 0, n);
+                    output.Write(buf, 0, n);
                 }
             }
             else
@@ -49,14 +49,14 @@ namespace zlib
                 {
                     int n = deflater.Deflate(buf);
                     if (n <= 0) break;
-                    out_Renamed.Write(buf, 0, n);
+                    output.Write(buf, 0, n);
                 }
             }
         }
 
         public override void Flush()
         {
-            out_Renamed.Flush();
+            output.Flush();
         }
 
         /// <summary>
@@ -73,10 +73,10 @@ namespace zlib
                 {
                     int n = deflater.Deflate(buf);
                     if (n <= 0) break;
-                    out_Renamed.Write(buf, 0, n);
+                    output.Write(buf, 0, n);
                 }
             }
-            out_Renamed.Close();
+            output.Close();
             base.Close();
         }
 
