@@ -1,4 +1,4 @@
-// 命名空间_evvaRen.Common：SettingForm.xaml.cs只引用(using)它，其中的类型都未用到
+// 命名空间_evvaRen.Common：SettingForm.Controls.cs只引用(using)它，其中的类型都未用到
 namespace _evvaRen.Common
 {
 }
