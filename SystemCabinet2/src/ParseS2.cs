@@ -605,9 +605,8 @@ namespace SystemCabinet2
             CreateSystemHor();
 
             CreateWardrobe2DEx2Ver();
-            // CreateWardrobe2DEx2Ver moves m_dStartX past every elevation. m_dSlidingDoorStartX
-            // records that position, so the door details go in the slot after the last elevation.
-            m_dSlidingDoorStartX = m_dStartX;
+            // CreateWardrobe2DEx2Ver moves m_dStartX past every elevation, so the door details go
+            // in the slot after the last elevation.
             CreateSlidingDoorEx2();
         }
 

@@ -520,7 +520,7 @@ namespace Wardrobe2V2
             double maxX = 0;
             double maxY = 0;
             Point3d pt;
-            ProjectV2 prj_temp = (ProjectV2)prj.Clone();
+            ProjectV2 prj_temp;
             double temp_maxWidth = 0;
             double temp_maxHeight = 0;
             foreach (Room r in rooms)
