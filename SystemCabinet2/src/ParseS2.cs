@@ -3036,6 +3036,7 @@ namespace SystemCabinet2
             double ax = m.rotateX;
             double ay = m.rotateY;
             double az = m.rotateZ;
+            int p1 = TorlaVel.CommOutput.m_Id;
             XElement xe1;
             if (danshen != "" && File.Exists(danshen))
             {
@@ -3059,9 +3060,6 @@ namespace SystemCabinet2
             }
 
 
-            // The id is read after the solid is added, unlike in CreateW3DFuns, which reads it
-            // before.
-            int p1 = TorlaVel.CommOutput.m_Id;
             CommOutput.Rotate(xe1, p1, CommOutput.ToPoint3dStr(), ax, ay, az);
             CommOutput.Move(xe1, p1, CommOutput.ToPoint3dStr(), CommOutput.ToPoint3dStr(x, y, z));
         }

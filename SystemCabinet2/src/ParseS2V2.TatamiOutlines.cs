@@ -69,13 +69,13 @@ namespace SystemCabinet2
             if (strTemp != "" && System.IO.File.Exists(strTemp))
             {
                 // After GetMaxMin, points[0] is used as the minimum corner and points[1] as the
-                // maximum. The inserted file is sized from the X span and the Z span of the
+                // maximum. The inserted file is sized from the X span and the Y span of the
                 // rotated box.
                 points = Maths.GetMaxMin(points);
 
                 // The plan view places the file at (posX, posY). Children are not drawn, because
                 // the file stands in for the whole part.
-                CommOutput.AddFile(xe, strTemp, CommOutput.ToPoint3dStr(p.posX,  p.posY, 0), p.name + "-v", p.name, p.type, points[1].X - points[0].X, points[1].Z - points[0].Z, 0.0, "LV-2D", 1);
+                CommOutput.AddFile(xe, strTemp, CommOutput.ToPoint3dStr(p.posX,  p.posY, 0), p.name + "-v", p.name, p.type, points[1].X - points[0].X, points[1].Y - points[0].Y, 0.0, "LV-2D", 1);
                 return;
             }
             // A part with sub-parts or models becomes a block and holds its children. Only a leaf
@@ -357,8 +357,8 @@ namespace SystemCabinet2
             {
                 points = Maths.GetMaxMin(points);
 
-                // The elevation places the drawing file at (posX, posZ), with the same X and Z
-                // span sizing as in plan.
+                // The elevation places the drawing file at (posX, posZ), sized by the X and Z
+                // span.
                 CommOutput.AddFile(xe, strTemp, CommOutput.ToPoint3dStr(p.posX, p.posZ, 0), p.name + "-v", p.name, p.type, points[1].X - points[0].X, points[1].Z - points[0].Z, 0.0, "LV-2D", 1);
                 return;
             }

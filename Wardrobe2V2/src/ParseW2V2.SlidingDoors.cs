@@ -580,6 +580,10 @@ namespace Wardrobe2V2
             double ry1 = m.rotateY;
             double rz1 = m.rotateZ;
 
+            // Read before the add, as in CreateW3DFuns, so the rotate and move below address the
+            // entity about to be created. Rotation is applied before the move, about the local
+            // origin.
+            int ent_id1 = CommOutput.m_Id;
             XElement xe1;
             if (dwg != "" && File.Exists(dwg))
             {
@@ -602,9 +606,6 @@ namespace Wardrobe2V2
                 xe1 = CommOutput.AddSolid(xe, CommOutput.ToPoint2dListStr(lst_section),
                     CommOutput.ToPoint3dListStr(lst_path), "", 0, 0, 0, CommOutput.ToPoint3dStr(), name, "板件", "", "LV-3D");
             }
-            // Read after the add, so the rotate and move below address the entity just created.
-            // Rotation is applied before the move, about the local origin.
-            int ent_id1 = CommOutput.m_Id;
             CommOutput.Rotate(xe1, ent_id1, CommOutput.ToPoint3dStr(), rx1, ry1, rz1);
             CommOutput.Move(xe1, ent_id1, CommOutput.ToPoint3dStr(), CommOutput.ToPoint3dStr(x1, y1, z1));
         }

@@ -540,9 +540,9 @@ namespace _evvaRen
                         {
                             Models.Queues q = JsonConvert.DeserializeObject<Models.Queues>(result1.JSON);
 
-                            // Content shorter than 40 characters is treated as having no usable
-                            // job and is dropped.
-                            if (q.Content != null && q.Content.Length < 40)
+                            // No content, or content shorter than 40 characters, is treated as
+                            // having no usable job and is dropped.
+                            if (q.Content == null || q.Content.Length < 40)
                             {
                                 m_bRun = false;
                                 return;
@@ -860,8 +860,10 @@ namespace _evvaRen
 
         private void CadForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            timer_update.Dispose();
             if (m_queues_timer != null)
             {
+                m_queues_timer.Dispose();
                 m_queues_timer = null;
             }
         }

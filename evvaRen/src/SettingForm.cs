@@ -319,7 +319,7 @@ namespace _evvaRen
                         msg.ShowDialog();
                         return;
                     }
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls; ;
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12; ;
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(AppConfig.MaxPlug_Path);
                     using (WebResponse response = request.GetResponse())
                     {
@@ -509,7 +509,7 @@ namespace _evvaRen
 
                         ShowDownLoadingImage();
                         cadPath = cadPath + @"\";
-                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls; ;
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12; ;
                         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(AppConfig.PavePlug_Path);
                         using (WebResponse response = request.GetResponse())
                         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using _evvaRen;
 using LayeredSkin.Controls;
@@ -107,6 +108,53 @@ namespace evvaRen.Tests
             string measured = new Cabinet1.ParseC1().ParseToCAD(File.ReadAllText(Data("cabinetcadinfo.xml")), "8310,5700|8310,716");
             Assert.Equal(measured, File.ReadAllText(saved[0]));
             Assert.Equal(measured, File.ReadAllText(saved[2]));
+        }
+
+        [Fact]
+        public void PollingDropsAJobWithNoContentAndStopsWhenTheWindowCloses()
+        {
+            // The service offers job 7 with no content; the window is told CAD has started (WM_MY_MSG 1).
+            List<string> commands = new List<string>();
+            string url;
+            HttpListener http = TestSupport.Serve(request =>
+            {
+                string command = new StreamReader(request.InputStream).ReadToEnd().Split('&')[0];
+                lock (commands) commands.Add(command);
+                string json = command.EndsWith("GetNextQueueForCADByUID") ? "\"7\"" : command.EndsWith("GetQueues") ? "{\"QueueId\":\"7\",\"Content\":null}" : "true";
+                return System.Text.Encoding.UTF8.GetBytes("{\"Status\":200,\"JSON\":\"" + json.Replace("\"", "\\\"") + "\"}");
+            }, out url);
+            string[] saved = { AppConfig.ServiceUrl, UserAuth.UserId, UserAuth.UserName, UserAuth.AuthCode };
+            try
+            {
+                AppConfig.ServiceUrl = url + "service.axd";
+                UserAuth.UserId = "10002";
+                UserAuth.UserName = "shop";
+                UserAuth.AuthCode = "code";
+                int count = 0;
+                TestSupport.Sta(() =>
+                {
+                    CadForm form = new CadForm();
+                    form.Show();
+                    TestSupport.Raise(form, "WndProc", Message.Create(form.Handle, 1173, (IntPtr)1, IntPtr.Zero));
+                    TestSupport.Pump(() => { lock (commands) return commands.Any(c => c.EndsWith("GetQueues")); }, 15);
+                    form.Close();
+                    lock (commands) count = commands.Count;
+                });
+                System.Threading.Thread.Sleep(6000);
+                lock (commands)
+                {
+                    Assert.DoesNotContain(commands, c => c.EndsWith("UpdateStatus"));
+                    Assert.Equal(count, commands.Count);
+                }
+            }
+            finally
+            {
+                http.Stop();
+                AppConfig.ServiceUrl = saved[0];
+                UserAuth.UserId = saved[1];
+                UserAuth.UserName = saved[2];
+                UserAuth.AuthCode = saved[3];
+            }
         }
     }
 }

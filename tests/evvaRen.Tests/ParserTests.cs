@@ -78,6 +78,19 @@ namespace evvaRen.Tests
             XElement leaf = cad.Descendants("Block").Single(b => (string)b.Attribute("Name") == "门扇" && b.Elements("DashedLine").Any());
             Assert.Equal(new[] { "0,2000,0>1000,1000,0", "0,0,0>1000,1000,0" },
                 leaf.Elements("DashedLine").Select(d => (string)d.Attribute("StartPoint") + ">" + (string)d.Attribute("EndPoint")));
+            // A tatami part with a drawing of its own is inserted in plan at width x depth.
+            XElement doc = XElement.Parse(Doc("systemcabinet.xml"));
+            doc.Element("Parts").Add(XElement.Parse("<Part type=\"tatami\" name=\"地台\" RoomUID=\"R1\" posX=\"1500\" posY=\"-1000\" width=\"1200\" depth=\"800\" height=\"400\" />"));
+            Comm.GenParam.DwgFileList["地台-v"] = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data", "systemcabinet.xml");
+            try
+            {
+                cad = XElement.Parse(new SystemCabinet2.ParseS2V2().ParseToCAD(doc.ToString(), "", "", "7298,5139|988,4901"));
+                Find(cad, "File", "Block=地台-v", "Width=1200", "Depth=800");
+            }
+            finally
+            {
+                Comm.GenParam.DwgFileList.Remove("地台-v");
+            }
         }
 
         [Fact]
@@ -93,6 +106,11 @@ namespace evvaRen.Tests
             // Material list: the door board and the top line with their materials' names.
             Find(cad, "Text", "Content=门板 平板门 象牙白");
             Find(cad, "Text", "Content=线型 顶线 胡桃木");
+            // In 3D a model is turned and moved as a part is: by the id taken before its solid.
+            XElement doc = XElement.Parse(Doc("systemcabinet.xml"));
+            doc.Descendants("Part").First().Add(XElement.Parse("<Model name=\"拉手\" posX=\"500\" width=\"100\" depth=\"20\" height=\"30\" />"));
+            XElement knob = Find(XElement.Parse(new SystemCabinet2.ParseS2().ParseToCAD(doc.ToString(), "", "", "7298,5139|988,4901")), "Solid", "Name=拉手");
+            Assert.Equal((int)knob.Attribute("Id") - 1, (int)knob.Element("Rotate").Attribute("ObjectId"));
         }
 
         [Fact]
@@ -113,6 +131,11 @@ namespace evvaRen.Tests
             Find(cad, "Text", "Content=上下导轨长度：2000，竖框：，中横条：");
             Find(cad, "Text", "Content=上横框：橡木，下横框：，门芯材料：茶镜");
             Find(cad, "Text", "Content=线型 顶线 橡木");
+            // In 3D a model is turned and moved as a part is: by the id taken before its solid.
+            XElement doc = XElement.Parse(Doc("wardrobe.xml"));
+            doc.Descendants("Part").First(p => (string)p.Attribute("name") == "层板柜").Add(XElement.Parse("<Model name=\"拉手\" posX=\"500\" width=\"100\" depth=\"20\" height=\"30\" />"));
+            XElement knob = Find(XElement.Parse(new Wardrobe2V2.ParseW2V2().ParseToCAD(doc.ToString(), "", "", "7298,5139|988,4901")), "Solid", "Name=拉手");
+            Assert.Equal((int)knob.Attribute("Id") - 1, (int)knob.Element("Rotate").Attribute("ObjectId"));
         }
 
         [Fact]
